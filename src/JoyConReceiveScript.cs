@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using SceneSelect;
+
+/// <summary>
+/// JoyCon<space/>とState<space/>ButtonSelectScript<space/>の伝達役
+/// </summary>
+
+
+public class JoyConReceiveScript : MonoBehaviour
+{
+    [SerializeField]
+    EventSystem eventSystem;
+    GameObject selectObj;
+    ButtonSelectScript bss;
+    TextSetScript tss;
+    [SerializeField]
+    CursorHighLight chl;
+    ButtonName recButton;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        bss = GameObject.Find("EventSystemObj").GetComponent<ButtonSelectScript>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        selectObj = eventSystem.currentSelectedGameObject;
+        tss = selectObj.GetComponent<TextSetScript>();
+        recButton = tss.buttonName;
+        bss.JoyconControl(recButton);
+        chl.HighLighted(recButton);
+    }
+}
