@@ -6,6 +6,7 @@ public class BestTimePreview : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        PlayerSaveData.recordTimes = timeRecord.recordTimes;
         TimeConvert(PlayerSaveData.recordTimes[0]);
     }
 

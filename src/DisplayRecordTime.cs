@@ -19,6 +19,7 @@ public class DisplayRecordTime : MonoBehaviour
 
     private void OnEnable()
     {
+        PlayerSaveData.recordTimes = timeRecord.recordTimes;
         string timeStrTwo = string.Format("{0}:{1:00.000}",timeCount.minutes,timeCount.elapsedTime);    
         currentClearTime.text = timeStrTwo;
 

@@ -70,7 +70,7 @@ public class HandController : JoyconInput
 
         playerController = player.GetComponent<PlayerController>();
 
-        if (gameSetter.controlMode == GameSetter.ControlMode.pointer)
+        if (gameSetter.controlMode == GameSetter.ControlMode.Pointer)
         {
             if (gameSetter.twoPointer == true)
             {
@@ -132,7 +132,7 @@ public class HandController : JoyconInput
         {
             if (action == Action.StandByPunch || action == Action.StandByThrow)
             {
-                if (gameSetter.controlMode == GameSetter.ControlMode.pointer)
+                if (gameSetter.controlMode == GameSetter.ControlMode.Pointer)
                 {
                     punchPos = pointerController.punchPos;
                 }
@@ -147,7 +147,7 @@ public class HandController : JoyconInput
         {
             if (action == Action.None || action == Action.StandByThrow)
             {
-                if (gameSetter.controlMode == GameSetter.ControlMode.pointer)
+                if (gameSetter.controlMode == GameSetter.ControlMode.Pointer)
                 {
                     punchPos = pointerController.punchPos;
                 }

@@ -211,7 +211,7 @@ public class PlayerController : Character
     private void PlayerInput()
     {
         // Joyconの上ボタンの押下状態を取得
-        jim.ButtonPressed(JoyconInputManager.Num.Joycon1, Joycon.Button.DPAD_LEFT, JoyconInputManager.Type.Down);
+        jim.ButtonPressed(0, Joycon.Button.DPAD_LEFT, JoyconInputManager.Type.Down);
 
         // 操作無効化中か幾つかのステートの場合は操作を受け付けない
         if (isInvalidInput || action == Action.KnockBack || action == Action.Damaged || action == Action.Avoidance || action == Action.PunchRushLand || action == Action.JustAvoidance) {

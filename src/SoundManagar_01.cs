@@ -42,7 +42,7 @@ public class SoundManagar_01 : MonoBehaviour
     /// <summary>
     /// 世界に残しつつ、破棄もする
     /// </summary>
-    public CriAtomSource GetCreatedPfCASource(Vector3 position, int cue_id, bool willDestroy)
+    public CriAtomSource GetCreatedPfCASource(Vector3 position, int cue_id, bool willDestroy = true)
     {
         GameObject newSource = Instantiate(audioSourcePrefab_object, position, Quaternion.identity);
         AudioSourcePrefab pfCue = newSource.GetComponent<AudioSourcePrefab>();
@@ -57,7 +57,7 @@ public class SoundManagar_01 : MonoBehaviour
         return pfCue.source;
     }
 
-    public CriAtomSource GetCreatedPfCASourceWithParent(Vector3 position, GameObject parent, int cue_id, bool willDestroy)
+    public CriAtomSource GetCreatedPfCASourceWithParent(Vector3 position, GameObject parent, int cue_id, bool willDestroy = true)
     {
         GameObject newSource = Instantiate(audioSourcePrefab_object, position, Quaternion.identity);
         AudioSourcePrefab pfCue = newSource.GetComponent<AudioSourcePrefab>();

@@ -1,0 +1,7 @@
+/// <summary>
+/// ダメージを受けられるもの
+/// </summary>
+public interface IDamagable
+{
+    void AddDamaged(float damage);
+}

@@ -1,0 +1,5 @@
+public enum LorR
+{
+    Left,
+    Right,
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// シーン遷移とゲーム終了、選択画面の敵キャンバスの表示を受け持つ
+/// </summary>
+public class SceneManagerScript : MonoBehaviour
+{
+    public Fade fade;
+    public float fadeTime = 1f;
+
+    // 選択画面のみ
+    public GameObject enemyCanvas;
+    public SelectEnemyModelControllerScript enemyModel;
+    public GameObject fightButton;
+    public GameObject battleButton;
+
+    // フェードアウトしてからシーンを読み込む
+    public void FadeAndLoad(int buildIndex)
+    {
+        UnityEvent onComplete = new UnityEvent();
+        onComplete.AddListener(() => SceneManager.LoadScene(buildIndex));
+        fade.StartFadeOut(fadeTime, onComplete);
+    }
+
+    public void QuitGame()
+    {
+        Application.Quit();
+    }
+
+    public void ShowEnemyCanvas(bool isShow)
+    {
+        enemyCanvas.SetActive(isShow);
+
+        if (isShow)
+        {
+            enemyModel.MoveStart();
+            EventSystem.current.SetSelectedGameObject(fightButton);
+        }
+        else
+        {
+            enemyModel.MoveStop();
+            EventSystem.current.SetSelectedGameObject(battleButton);
+        }
+    }
+}

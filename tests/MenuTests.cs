@@ -1,0 +1,41 @@
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+    [Fact]
+    public void TitlePicksEnglishAndLoadsTheSelectScreen()
+    {
+        var output = Run.Scene("title",
+            Run.Press("L", "DPAD_RIGHT") + "wait 1\nshow QuitButton\n" + Run.Press("L", "DPAD_LEFT") +
+            Run.Press("R", "DPAD_RIGHT") + "wait 15\nshow LanguagePanel\n" +
+            Run.Press("L", "DPAD_RIGHT") + Run.Press("R", "DPAD_RIGHT") + "wait 60\nshow Battle/Text\n");
+        Assert.Contains("[show] QuitButton active=True pos=(0.00, -200.00, 0.00) rot=(0.00, 0.00, 0.00) anchored=(0.00, -200.00) fill=1.00 color=RGBA(1.000, 1.000, 1.000, 1.000) sprite=none normal=RGBA(0.500", output);
+        Assert.Contains("[show] LanguagePanel active=True", output);
+        Assert.True(PlayerSaveData.isEnglishMode);
+        Assert.Contains("[scene] loading select", output);
+        Assert.Contains("text=\"Battle\"", output);
+    }
+
+    [Fact]
+    public void TitleQuitsFromTheQuitButton()
+    {
+        var output = Run.Scene("title", Run.Press("L", "DPAD_RIGHT") + Run.Press("R", "DPAD_RIGHT") + "wait 5\n");
+        Assert.Contains("[quit]", output);
+        Assert.DoesNotContain("[scene] loading", output);
+    }
+
+    [Fact]
+    public void SelectMovesTheCursorExplainsAndShowsTheBestTime()
+    {
+        var output = Run.Scene("select",
+            "wait 2\nshow BestTime\njc L stick 0 -1\nwait 1\njc L stick 0 0\nwait 10\nshow ExplanationText\nshow Cursor\n" +
+            "jc L stick 0 1\nwait 1\njc L stick 0 0\nwait 10\n" + Run.Press("R", "DPAD_RIGHT") + "wait 10\nshow EnemyCanvas\n" +
+            Run.Press("R", "DPAD_RIGHT") + "wait 60\n");
+        Assert.Contains("text=\"5:00.000\"", output);
+        Assert.Contains("text=\"準備中のステージ\"", output);
+        Assert.Contains("anchored=(-450.00, 200.00)", output);
+        Assert.Contains("[show] EnemyCanvas active=True", output);
+        Assert.Contains("[scene] loading #3", output);
+    }
+}
