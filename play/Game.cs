@@ -15,7 +15,8 @@ namespace Play
     {
         public bool Quit => Application.isQuitting;
 
-        public static Game Start(string scene, bool joycon, TextWriter output)
+        /// <summary>Builds the scene; setup, if given, may change the assets first.</summary>
+        public static Game Start(string scene, bool joycon, TextWriter output, Action setup = null)
         {
             Engine.Reset();
             // As Unity reloads the scripts at play start, their static state begins anew.
@@ -29,7 +30,7 @@ namespace Play
                 foreach (Joycon.Button b in Enum.GetValues(typeof(Joycon.Button))) j.SetButton(b, false);
                 j.SetStick(0, 0); j.SetAccel(Vector3.zero); j.SetGyro(Vector3.zero);
             }
-            Scenes.Load(scene);
+            Scenes.Load(scene, setup);
             return new Game();
         }
 

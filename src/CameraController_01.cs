@@ -56,6 +56,9 @@ public class CameraController_01 : MonoBehaviour
     void Start()
     {
         mainCamera = GetComponent<Camera>();
+        PlayerSaveData.sensitivity_vertical = cpdb.sensitivity_vertical;
+        PlayerSaveData.sensitivity_horizontal = cpdb.sensitivity_horizontal;
+        PlayerSaveData.strength_assist = cpdb.strength_assist;
         Cursor.lockState = CursorLockMode.Locked;
         Cursor.visible = false;
         isCursorLock = true;

@@ -36,6 +36,6 @@ public class MenuTests
         Assert.Contains("text=\"準備中のステージ\"", output);
         Assert.Contains("anchored=(-450.00, 200.00)", output);
         Assert.Contains("[show] EnemyCanvas active=True", output);
-        Assert.Contains("[scene] loading #3", output);
+        Assert.Contains("[scene] loading battle", output);
     }
 }
