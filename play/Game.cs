@@ -125,7 +125,7 @@ namespace Play
                     case Animator a: s.Append(" animator[").Append(string.Join(" ", a.Values.Select(p => p.Key + "=" + Fmt(p.Value)))).Append(']'); break;
                     case Renderer r:
                         s.Append(" renderer=").Append(r.enabled ? "on" : "off");
-                        foreach (var m in r.materials) s.Append(" material=").Append(m.name).Append(string.Concat(m.Values.Select(p => " " + p.Key + "=" + Fmt(p.Value))));
+                        foreach (var m in r.materials) s.Append(" material=").Append(m.name).Append(" color=").Append(m.color).Append(string.Concat(m.Values.Select(p => " " + p.Key + "=" + Fmt(p.Value))));
                         break;
                     case CanvasGroup g: s.Append(" alpha=").Append(Fmt(g.alpha)); break;
                     case CriAtomSource a: s.Append(" cue=").Append(a.cueSheet).Append(' ').Append(a.cueName); break;
