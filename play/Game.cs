@@ -122,7 +122,10 @@ namespace Play
                     case Text t: s.Append(" text=\"").Append(t.text).Append('"'); if (!t.enabled) s.Append("(hidden)"); break;
                     case Image i: s.Append(" fill=").Append(i.fillAmount.ToString("F2", CultureInfo.InvariantCulture)).Append(" color=").Append(i.color).Append(" sprite=").Append(i.sprite?.name ?? "none"); break;
                     case Button b: s.Append(" normal=").Append(b.colors.normalColor).Append(" selected=").Append(b.colors.selectedColor); break;
-                    case Animator a: s.Append(" animator[").Append(string.Join(" ", a.Values.Select(p => p.Key + "=" + Fmt(p.Value)))).Append(']'); break;
+                    case Animator a:
+                        s.Append(" animator[").Append(string.Join(" ", a.Values.Select(p => p.Key + "=" + Fmt(p.Value)))).Append(']')
+                         .Append(" speed=").Append(Fmt(a.speed)).Append(" time=").Append(Fmt(a.GetCurrentAnimatorStateInfo(0).normalizedTime));
+                        break;
                     case Renderer r:
                         s.Append(" renderer=").Append(r.enabled ? "on" : "off");
                         foreach (var m in r.materials) s.Append(" material=").Append(m.name).Append(" color=").Append(m.color).Append(string.Concat(m.Values.Select(p => " " + p.Key + "=" + Fmt(p.Value))));
