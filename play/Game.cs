@@ -28,7 +28,7 @@ namespace Play
             foreach (var j in new[] { JoyconManager.Left, JoyconManager.Right })
             {
                 foreach (Joycon.Button b in Enum.GetValues(typeof(Joycon.Button))) j.SetButton(b, false);
-                j.SetStick(0, 0); j.SetAccel(Vector3.zero); j.SetGyro(Vector3.zero);
+                j.SetStick(0, 0); j.SetAccel(Vector3.zero); j.SetGyro(Vector3.zero); j.ResetOrientation();
             }
             Scenes.Load(scene, setup);
             return new Game();
@@ -130,6 +130,7 @@ namespace Play
                         s.Append(" renderer=").Append(r.enabled ? "on" : "off");
                         foreach (var m in r.materials) s.Append(" material=").Append(m.name).Append(" color=").Append(m.color).Append(string.Concat(m.Values.Select(p => " " + p.Key + "=" + Fmt(p.Value))));
                         break;
+                    case Cinemachine.CinemachineVirtualCamera v: s.Append(" vcam=").Append(v.enabled ? "on" : "off"); break;
                     case CanvasGroup g: s.Append(" alpha=").Append(Fmt(g.alpha)); break;
                     case CriAtomSource a: s.Append(" cue=").Append(a.cueSheet).Append(' ').Append(a.cueName); break;
                     case Character ch: s.Append(" hp=").Append(Fmt(ch.GetHp())); break;

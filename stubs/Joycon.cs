@@ -16,7 +16,12 @@ public class Joycon
     public Joycon(bool isLeft)
     {
         this.isLeft = isLeft;
-        Engine.FrameEnded += () => { down.Clear(); up.Clear(); };
+        Engine.FrameEnded += () =>
+        {
+            down.Clear(); up.Clear();
+            // The orientation follows the gyro rate (radians a second) over the frame, as the library's fusion does.
+            if (gyro != Vector3.zero) orientation = (orientation * Quaternion.AngleAxis(gyro.magnitude * 0.02f * Mathf.Rad2Deg, gyro)).normalized;
+        };
     }
 
     /// <summary>Stand-in only: the start presses and releases a button.</summary>
@@ -26,11 +31,11 @@ public class Joycon
         if (!pressed && held.Remove(b)) up.Add(b);
     }
 
-    /// <summary>Stand-in only: the start sets the stick, accel, gyro and orientation.</summary>
+    /// <summary>Stand-in only: the start sets the stick, accel and gyro; the orientation follows the gyro.</summary>
     public void SetStick(float x, float y) { stick[0] = x; stick[1] = y; }
     public void SetAccel(Vector3 a) { accel = a; }
     public void SetGyro(Vector3 g) { gyro = g; }
-    public void SetOrientation(Quaternion q) { orientation = q; }
+    public void ResetOrientation() { orientation = Quaternion.identity; }
 
     public bool GetButton(Button b) => held.Contains(b);
     public bool GetButtonDown(Button b) => down.Contains(b);

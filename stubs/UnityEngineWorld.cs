@@ -201,10 +201,11 @@ namespace UnityEngine
 
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
-    /// <summary>A box that moves by Move and stands on the ground plane y = 0.</summary>
+    /// <summary>A box that moves by Move and stands on the ground plane y = 0, a skin width above it.</summary>
     public class CharacterController : Collider
     {
         public float height { get; set; } = 2f;
+        public float skinWidth { get; set; } = 0.08f;
         public float radius { get; set; } = 0.5f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
@@ -214,7 +215,7 @@ namespace UnityEngine
         {
             Vector3 start = transform.position;
             Vector3 p = start + motion;
-            float feet = p.y + center.y - height * 0.5f;
+            float feet = p.y + center.y - height * 0.5f - skinWidth;
             isGrounded = feet <= 1e-4f;
             if (feet < 0) p.y -= feet;
             transform.position = p;

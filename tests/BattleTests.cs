@@ -42,7 +42,7 @@ public class BattleTests
             "key LeftShift down\nwait 1\nkey LeftShift up\nwait 10\nshow HHH_Player02\nwait 150\nkey Space down\nwait 1\nkey Space up\nwait 5\nshow HHH_Player02\n", joycon: false);
         var shows = output.Split('\n').Where(l => l.StartsWith("[show] HHH_Player02")).ToArray();
         Assert.Contains("ActionNum=2", shows[0]);
-        Assert.Matches(@"pos=\(0\.00, 0\.00, [4-6]\.\d\d\)", shows[0].Replace("-0.00", "0.00"));
+        Assert.Matches(@"pos=\(0\.00, 0\.08, [4-6]\.\d\d\)", shows[0]);
         Assert.Contains("ActionNum=3", shows[1]);
         Assert.Contains("isGround=False", shows[1]);
         Assert.Contains("ActionNum=6", shows[2]);

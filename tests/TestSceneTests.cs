@@ -9,6 +9,53 @@ public class TestSceneTests
     static float Value(string name, string property) => Game.Find(name).GetComponent<Renderer>().material.GetFloat(property);
 
     [Fact]
+    public void JoyconMonitorTurnsWithTheGyroShowsTheLabelsAndRumbles()
+    {
+        var output = Run.Scene("joycon", "jc R gyro 0 0.1 0.3\nwait 20\njc R gyro 0 0 0\nwait 1\nshow JoyconPivot\ngui\n" +
+            "key Z down\nwait 1\nkey Z up\nkey X down\nwait 1\nkey X up\n" + Run.Press("R", "DPAD_DOWN") + "show JoyconPivot\n");
+        Assert.Contains("[show] JoyconPivot active=True pos=(0.00, 0.00, 0.00) rot=(359.00, 3.00, 0.00)", output);
+        Assert.Contains("ジャイロ：(0.00, 0.00, 0.00) | 加速度：(0.00, 0.00, 0.00) | 傾き：(0.", output);
+        Assert.Contains("[rumble] L 160 320 0.6 200\n[rumble] R 160 320 0.6 200", output);
+        Assert.Contains("[show] JoyconPivot active=True pos=(0.00, 0.00, 0.00) rot=(0.00, 0.00, 0.00)", output);
+
+        output = Run.Scene("joycon", "wait 1\ngui\n", joycon: false);
+        Assert.Contains("[gui] Joy-Con が接続されていません", output);
+    }
+
+    [Fact]
+    public void GyroPointerPressesTheButtonAndCountsCircles()
+    {
+        var output = Run.Scene("joycon", "jc R gyro 0 0.1 0.3\nwait 20\njc R gyro 0 0 0\nwait 1\nshow Pointer\n" + Run.Press("R", "DPAD_RIGHT") +
+            "wait 1\njc R gyro -1 4 1\nwait 2\njc R gyro 0 -4 1\nwait 1\njc R gyro 0 -4 -1\nwait 1\njc R gyro 0 0 0\nwait 1\nshow CountText\n" +
+            Run.Press("R", "DPAD_LEFT") + "wait 1\nshow Pointer\n");
+        Assert.Contains("[show] Pointer active=True pos=(300.00, 100.00, 0.00)", output);
+        Assert.Contains("text=\"count: 1\"", output);
+        Assert.Contains("[show] Pointer active=True pos=(0.00, 0.00, 0.00)", output);
+    }
+
+    [Fact]
+    public void MotionScriptsWalkTiltOrbitHoverPunchAndTiltTheAdsCamera()
+    {
+        var output = Run.Scene("motion", "jc R gyro 0 -2 0\nwait 20\ngui\njc R gyro 0 0 0\nwait 1\nshow GyroWalker\nshow OrbitMover\n" +
+            Run.Press("R", "DPAD_UP") + "wait 1\nshow OrbitADSCamera\njc L stick 1 0\nwait 20\njc L stick 0 0\nshow OrbitPlayer\n" +
+            "jc R DPAD_DOWN down\nwait 60\nshow OrbitPlayer\njc R DPAD_DOWN up\nwait 80\n" +
+            "jc R SHOULDER_2 down\njc R accel 4 0 0\nwait 1\njc R accel 0 0 0\nwait 20\nshow GyroHand\nwait 100\nshow GyroHand\njc R SHOULDER_2 up\n" +
+            "jc R stick 0 1\nwait 10\njc R stick 0 0\nshow ADS Camera\n");
+        Assert.Contains("ジャイロ：(1.00, 0.00, 0.00)", output);
+        Assert.Contains("[show] GyroWalker active=True pos=(-20.00, 0.08, 2.40)", output);
+        Assert.Matches(@"\[show\] OrbitMover active=True pos=\(0\.[1-9]\d, 0\.08, 0\.00\) rot=\(0\.00, 90\.00, 0\.00\)", output);
+        Assert.Contains("[show] OrbitADSCamera active=True pos=(0.00, 0.00, 0.00) rot=(0.00, 0.00, 0.00) vcam=on", output);
+        Assert.Equal(3f, Game.Find("OrbitPlayer").GetComponent<PlayerController_CircleOrbit>().speed);
+        var player = output.Split('\n').Where(l => l.StartsWith("[show] OrbitPlayer")).ToArray();
+        Assert.Contains("pos=(21.20, 0.08, 0.03)", player[0]);
+        Assert.Matches(@"pos=\(21\.20, (4\.[5-9]|5\.\d)\d, 0\.03\)", player[1]);
+        var hand = output.Split('\n').Where(l => l.StartsWith("[show] GyroHand")).ToArray();
+        Assert.Matches(@"pos=\(40\.00, 1\.\d\d, [12]\.\d\d\)", hand[0]);
+        Assert.Contains("pos=(40.00, 2.00, 0.00)", hand[1]);
+        Assert.Contains("[show] ADS Camera active=True pos=(0.00, 2.00, -5.00) rot=(340.00, 0.00, 0.00)", output);
+    }
+
+    [Fact]
     public void EffectsAnimateStepRemoveThemselvesAndOneKeptObjectSurvivesALoad()
     {
         var game = Run.Start("effects", out var output);
