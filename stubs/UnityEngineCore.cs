@@ -61,7 +61,7 @@ namespace UnityEngine
             building = false;
             var list = pendingAwake.ToList();
             pendingAwake.Clear();
-            foreach (var c in list) c.Activate();
+            foreach (var c in list) if (!c.awoken) c.Activate();
         }
 
         internal static void Added(Component c)

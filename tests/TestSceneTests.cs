@@ -55,6 +55,53 @@ public class TestSceneTests
         Assert.Contains("[show] ADS Camera active=True pos=(0.00, 2.00, -5.00) rot=(340.00, 0.00, 0.00)", output);
     }
 
+    static string Point(string side, float z) => $"jc {side} gyro 0 0 {z.ToString(System.Globalization.CultureInfo.InvariantCulture)}\nwait 20\njc {side} gyro 0 0 0\n";
+    static string Punch(string side, string button) => $"jc {side} {button} down\nwait 2\njc {side} accel 3 0 0\nwait 1\njc {side} accel 0 0 0\n";
+
+    [Fact]
+    public void PointerPrototypePunchesTheEnemyTheShellAndTheTarget()
+    {
+        var game = Run.Start("pointer", out var log);
+        game.Run("wait 2\nshow Pointer_L\n" + Point("L", -0.351f) + "jc L SHOULDER_2 down\nwait 2\nshow Pointer_L\nshow PunchCube_L\n" + Punch("L", "SHOULDER_2") + "wait 10\n");
+        Assert.NotNull(Game.Find("Hand_L/HandModel/AuraPos/HandAura(Clone)"));
+        game.Run("wait 40\njc L SHOULDER_2 up\nwait 100\n" + Punch("R", "SHOULDER_2") + "wait 120\njc R SHOULDER_2 up\nwait 100\n");
+        var output = log.ToString();
+        Assert.Contains("[show] Pointer_L active=True pos=(960.00, 540.00, 0.00)", output);
+        Assert.Contains("[show] Pointer_L active=True pos=(609.00, 540.00, 0.00)", output);
+        Assert.Contains("[show] PunchCube_L active=True pos=(-14.45, 4.08, 28.50)", output);
+        Assert.Contains("[sound] SFX 12", output);
+        Assert.Equal(1960f, Game.Find("Enemy").GetComponent<EnemyController>().GetHp());
+        Assert.Single(output.Split('\n'), "EnemyShell ResetPos");
+
+        game = Run.Start("pointer", out var thrown);
+        game.Run("wait 2\n" + Point("L", -0.351f) + Punch("L", "SHOULDER_1") + "wait 60\n");
+        Assert.Same(Game.Find("Hand_L").transform, Game.Find("EnemyShell").transform.parent);
+        Assert.Equal(HandController.Action.StandByThrow, Game.Find("Hand_L").GetComponent<HandController>().action);
+        game.Run("jc L accel 3 0 0\nwait 1\njc L accel 0 0 0\nwait 30\n");
+        Assert.Null(Game.Find("EnemyShell").transform.parent);
+        Assert.NotEqual(new Vector3(-15, 4, 30), Game.Find("EnemyShell").transform.position);
+        game.Run("wait 100\njc L SHOULDER_1 up\nwait 5\n");
+        Assert.Contains("EnemyShell ResetPos", thrown.ToString());
+        Assert.Equal(new Vector3(-15, 4, 30), Game.Find("EnemyShell").transform.position);
+
+        output = Run.Scene("pointer", "wait 2\n" + Point("R", 0.351f) + Punch("R", "SHOULDER_2") + "wait 70\nshow TargetEnemy\nwait 60\nshow TargetEnemy\n");
+        var target = output.Split('\n').Where(l => l.StartsWith("[show] TargetEnemy")).ToArray();
+        Assert.Contains("color=RGBA(1.000, 0.000, 0.000, 1.000)", target[0]);
+        Assert.Contains("color=RGBA(0.000, 1.000, 0.000, 1.000)", target[1]);
+    }
+
+    [Fact]
+    public void PointerPrototypeCameraTurnsTheScreenRootInGyroMode()
+    {
+        var game = Run.Start("pointer", out var output);
+        game.Run("wait 2\n");
+        Game.Find("GameSetter").GetComponent<GameSetter>().controlMode = GameSetter.ControlMode.Gyro;
+        game.Run("jc R gyro 0 0 0.5\nwait 10\njc R gyro 0 0 0\nwait 1\nshow ScreenRoot\njc R stick 1 0\nwait 5\njc R stick 0 0\nwait 1\nshow ScreenRoot\n");
+        var roots = output.ToString().Split('\n').Where(l => l.StartsWith("[show] ScreenRoot")).ToArray();
+        Assert.Contains("rot=(0.00, 10.00, 0.00)", roots[0]);
+        Assert.DoesNotContain("rot=(0.00, 10.00, 0.00)", roots[1]);
+    }
+
     [Fact]
     public void EffectsAnimateStepRemoveThemselvesAndOneKeptObjectSurvivesALoad()
     {
