@@ -40,7 +40,12 @@ public class HandController_01 : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-
+        states = new State[hugeHands.Length];
+        rbs = new Rigidbody[hugeHands.Length];
+        for (int i = 0; i < hugeHands.Length; i++)
+        {
+            rbs[i] = hugeHands[i].GetComponent<Rigidbody>();
+        }
     }
 
     // Update is called once per frame
@@ -77,8 +82,9 @@ public class HandController_01 : MonoBehaviour
             {
 
                 states[i] = State.Punch;
+                sCounts[i] = 0;
 
-                punchPos = (cameraController.rayEndPos - hugeHands[i].transform.position).normalized * punchRange;
+                punchPos = (cameraController.rayEndPos - hugeHands[i].transform.position).normalized * punchRange + hugeHands[i].transform.position;
 
                 hugeHands[i].layer = 23;    //此処でパンチに入る瞬間にジャストガードできるようにしている
             }
@@ -86,8 +92,9 @@ public class HandController_01 : MonoBehaviour
             {
 
                 states[i] = State.GripPunch;
+                sCounts[i] = 0;
 
-                punchPos = (cameraController.rayEndPos - hugeHands[i].transform.position).normalized * punchRange;
+                punchPos = (cameraController.rayEndPos - hugeHands[i].transform.position).normalized * punchRange + hugeHands[i].transform.position;
                 
 
                 hugeHands[i].layer = 23;    //此処でパンチに入る瞬間にジャストガードできるようにしている
@@ -172,12 +179,13 @@ public class HandController_01 : MonoBehaviour
     //パンチもしくは投げる為の等速直線運動を求める為の関数
     void UniformLinearMotion(int side, float arrivalTime, Vector3 targetPos, Vector3 initialV, System.Action endEvent)
     {
-        if (sCounts[side] == 0)//初期値の計算
+        if (fCounts[side] <= 0)//初期値の計算
         {    
             velocities[side] = initialV;    
-            diffs[side] = punchPos - handPositions[side].position;
+            positions[side] = hugeHands[side].transform.position;
             fCounts[side] = arrivalTime;
         }
+        diffs[side] = targetPos - positions[side];
         accels[side] = Vector3.zero;//加速度の初期化
 
         //加速度の算出

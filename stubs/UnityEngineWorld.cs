@@ -441,7 +441,8 @@ namespace UnityEngine
         static bool RayBox(Ray r, Bounds b, out float t)
         {
             t = 0;
-            if (b.Contains(r.origin)) return false;
+            Vector3 o0 = r.origin;
+            if (o0.x > b.min.x && o0.x < b.max.x && o0.y > b.min.y && o0.y < b.max.y && o0.z > b.min.z && o0.z < b.max.z) return false;
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {

@@ -103,6 +103,33 @@ public class TestSceneTests
     }
 
     [Fact]
+    public void FirstPrototypeRunsPunchesChasesAndPutsThingsBack()
+    {
+        var game = Run.Start("proto", out var log);
+        game.Run("wait 5\njc L stick 0 0.4\nwait 20\nshow Player\njc L stick 0 1\nwait 20\nshow Player\njc L stick 0 0\nwait 5\n" +
+            Run.Press("R", "DPAD_RIGHT") + "wait 40\n" + Run.Press("R", "DPAD_DOWN") + "wait 60\n" + Punch("L", "SHOULDER_2") + "wait 50\n");
+        var output = log.ToString();
+        Assert.Contains("ActionNum=1", output.Split('\n').First(l => l.StartsWith("[show] Player")));
+        Assert.Contains("ActionNum=2", output.Split('\n').Last(l => l.StartsWith("[show] Player")));
+        Assert.Contains("[sound] SFX 6\n[sound] SFX 7\n[sound] SFX 8\n[sound] SFX 9\n[sound] SFX 10\n", output);
+        var hand = Game.Find("HugeHand_L").transform;
+        var root = Game.Find("ArmRoot_L").transform;
+        Assert.InRange(hand.position.z - root.position.z, 20f, 40f);
+        game.Run("wait 100\njc L SHOULDER_2 up\nwait 5\n");
+        Assert.Equal(root.position, hand.position);
+
+        game.Run("wait 100\nshow NavEnemy\n");
+        Assert.Contains("Attack=trigger", log.ToString());
+        Assert.Equal(0f, Game.Find("NavEnemy").GetComponent<UnityEngine.AI.NavMeshAgent>().speed);
+
+        game.Run("jc L stick 0 1\nwait 70\njc L stick 0 0\nwait 5\n");
+        Assert.InRange(Game.Find("Player").transform.position.z, -1f, 5f);
+        Assert.Equal(0f, Game.Find("UnityChan").transform.position.y, 2);
+        game.Run("key R down\nwait 1\nkey R up\n");
+        Assert.Equal(new Vector3(10, 10, 10), Game.Find("UnityChan").transform.position);
+    }
+
+    [Fact]
     public void EffectsAnimateStepRemoveThemselvesAndOneKeptObjectSurvivesALoad()
     {
         var game = Run.Start("effects", out var output);
