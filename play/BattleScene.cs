@@ -130,8 +130,11 @@ namespace Play
             var pillarPf = GameObject.Prefab("RockPillar");
             pillarPf.layer = 18;
             pillarPf.AddComponent<BoxCollider>().size = new Vector3(6, 2, 6);
-            var pillarAttack = Box<BoxCollider>("PillarAttack", new Vector3(6, 10, 6), pillarPf, new Vector3(0, 5, 0), trigger: true);
-            Add<RockPillar>(pillarPf, "attackCollider", pillarAttack.GetComponent<BoxCollider>(), "throwRockPf", Rock("PillarRock", 25, false),
+            var pillarAttack = pillarPf.AddComponent<BoxCollider>();
+            pillarAttack.size = new Vector3(6, 10, 6);
+            pillarAttack.center = new Vector3(0, 5, 0);
+            pillarAttack.isTrigger = true;
+            Add<RockPillar>(pillarPf, "attackCollider", pillarAttack, "throwRockPf", Rock("PillarRock", 25, false),
                 "effectPf_hit", Effect("PillarHit"), "enemyDatabase", enemyDatabase,
                 "appearSpeedCurve", new AnimationCurve(new Keyframe(0, -20), new Keyframe(1.5f, -20), new Keyframe(1.8f, 0)),
                 "effectPf_appearPillar", Effect("PillarAppear"), "effectPf_beforePillar", Effect("PillarSign"),

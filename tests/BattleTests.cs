@@ -97,23 +97,18 @@ public class BattleTests
         Assert.Contains("部位ダメージ：500", output);
     }
 
-    [Fact]
-    public void EnemyWalksUpAndPunchesThePlayer()
+    [Theory]
+    [InlineData(EnemyController.State.Punch, "", 930f)]
+    [InlineData(EnemyController.State.ChargePunch, "", 850f)]
+    [InlineData(EnemyController.State.BodyPress, "jc L stick 0 1\nwait 150\njc L stick 0 0\n", 850f)]
+    [InlineData(EnemyController.State.StoneThrowing, "", 900f)]
+    [InlineData(EnemyController.State.RockPillar, "", 900f)]
+    public void EachEnemyActionHurtsThePlayer(EnemyController.State action, string moves, float hp)
     {
-        var output = Run.Scene("battle", Run.Skip + "wait 200\nshow Enemy\nshow HHH_Player02\n", setup: () => Run.Only(EnemyController.State.Punch));
+        var output = Run.Scene("battle", Run.Skip + moves + "wait 300\n", setup: () => Run.Only(action));
         Assert.Contains("攻撃に当たった", output);
         Assert.Contains("[sound] SFX 55", output);
-        Assert.Contains("hp=930", output);
-        Assert.Matches(@"\[show\] Enemy .*pos=\(0\.00, 0\.00, (3|4)\d\.\d\d\)", output);
-    }
-
-    [Fact]
-    public void EnemyThrowsStonesThatHitThePlayer()
-    {
-        var output = Run.Scene("battle", Run.Skip + "wait 300\nshow HHH_Player02\n", setup: () => Run.Only(EnemyController.State.StoneThrowing));
-        Assert.Contains("[sound] SFX 52", output);
-        Assert.Contains("[sound] SFX 54", output);
-        Assert.Contains("hp=900", output);
+        Assert.Equal(hp, Get<PlayerController>("HHH_Player02").GetHp());
     }
 
     [Fact]

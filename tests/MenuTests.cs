@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,18 @@ public class MenuTests
         Assert.True(PlayerSaveData.isEnglishMode);
         Assert.Contains("[scene] loading select", output);
         Assert.Contains("text=\"Battle\"", output);
+    }
+
+    [Fact]
+    public void TitleLanguagePanelClosesAndJapaneseLoadsInJapanese()
+    {
+        var output = Run.Scene("title", Run.Press("R", "DPAD_RIGHT") + "wait 15\n" + Run.Press("R", "DPAD_DOWN") + "wait 1\nshow LanguagePanel\n" +
+            Run.Press("R", "DPAD_RIGHT") + "wait 15\n" + Run.Press("R", "DPAD_RIGHT") + "wait 60\nshow Battle/Text\nshow Title_Japanese\n");
+        Assert.Contains("[sound] SFX 2", output);
+        Assert.Contains("[show] LanguagePanel active=False", output);
+        Assert.False(PlayerSaveData.isEnglishMode);
+        Assert.Contains("text=\"ボス戦\"", output);
+        Assert.Contains("[show] Title_Japanese active=True", output);
     }
 
     [Fact]
@@ -37,5 +50,28 @@ public class MenuTests
         Assert.Contains("anchored=(-450.00, 200.00)", output);
         Assert.Contains("[show] EnemyCanvas active=True", output);
         Assert.Contains("[scene] loading battle", output);
+    }
+
+    static string Move(float x, float y) => $"jc L stick {x} {y}\nwait 1\njc L stick 0 0\nwait 6\n";
+
+    [Fact]
+    public void SelectOpensAndClosesTheControlsAndTheEnemyCanvasThenLoadsTheTutorial()
+    {
+        var output = Run.Scene("select", "wait 2\n" + Move(0, -1) + Move(1, 0) + "show ExplanationText\n" + Move(0, -1) + Move(0, -1) +
+            Run.Press("R", "DPAD_RIGHT") + "wait 10\nshow OperationPanel\n" + Run.Press("R", "DPAD_DOWN") + "wait 10\nshow OperationPanel\nshow ExplanationText\n" +
+            Move(0, 1) + Move(0, 1) + Move(0, 1) + Move(0, 1) + Run.Press("R", "DPAD_RIGHT") + "wait 20\nshow EnemyModel\n" +
+            Run.Press("R", "DPAD_DOWN") + "wait 10\nshow EnemyCanvas\nshow EnemyModel\n" + Move(0, -1) + Move(0, -1) + Move(0, -1) +
+            Run.Press("R", "DPAD_RIGHT") + "wait 60\n");
+        Assert.Contains("anchored=(400.00, -300.00) text=\"準備中のステージ\"", output);
+        Assert.Contains("[show] OperationPanel active=True", output);
+        Assert.Contains("[show] OperationPanel active=False", output);
+        Assert.Contains("text=\"操作方法を見る\"", output);
+        var model = output.Split('\n').Where(l => l.StartsWith("[show] EnemyModel")).ToArray();
+        Assert.DoesNotContain("rot=(0.00, 180.00, 0.00)", model[0]);
+        Assert.Contains("AnimationSpeed=1", model[0]);
+        Assert.Contains("rot=(0.00, 180.00, 0.00)", model[1]);
+        Assert.Contains("AnimationSpeed=0", model[1]);
+        Assert.Contains("[show] EnemyCanvas active=False", output);
+        Assert.Contains("[scene] loading tutorial", output);
     }
 }
