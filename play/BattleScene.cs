@@ -212,6 +212,7 @@ namespace Play
             countText.gameObject.SetActive(false);
             var countDown = Add<PunchRushCountDown>(Obj("PunchRushCountDown", stage), "playableDirector", rushDirector, "fadeMGR_countDown", countFade,
                 "countDownImage", countImage, "countDownText", countText, "countDownGoAnim", countText.gameObject.AddComponent<Animation>());
+            rushDirector.AddSignal(0.1, rushAnimation.StartPunchRush);
             rushDirector.AddSignal(0.2, countDown.StartCountDown);
             foreach (var i in inputs) { rushDirector.AddSignal(3.5, i.BeginShakeInput); rushDirector.AddSignal(9.5, i.EndShakeInput); }
             rushDirector.AddSignal(10, rushAnimation.BeginSlowMotion);

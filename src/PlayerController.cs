@@ -301,6 +301,7 @@ public class PlayerController : Character
         else {
             action = Action.None;
         }
+        StickDirectionMGR();
     }
 
     /// <summary>

@@ -38,11 +38,12 @@ public class BattleTests
     [Fact]
     public void PlayerRunsJumpsAndAvoidsOnTheKeyboard()
     {
-        var output = Run.Scene("battle", "wait 400\nkey W down\nwait 20\nshow HHH_Player02\nkey W up\n" +
+        var output = Run.Scene("battle", "wait 400\nkey D down\nwait 2\nshow HHH_Player02\nkey D up\nwait 2\nkey W down\nwait 20\nshow HHH_Player02\nkey W up\n" +
             "key LeftShift down\nwait 1\nkey LeftShift up\nwait 10\nshow HHH_Player02\nwait 150\nkey Space down\nwait 1\nkey Space up\nwait 5\nshow HHH_Player02\n", joycon: false);
-        var shows = output.Split('\n').Where(l => l.StartsWith("[show] HHH_Player02")).ToArray();
-        Assert.Contains("ActionNum=2", shows[0]);
-        Assert.Matches(@"pos=\(0\.00, 0\.08, [4-6]\.\d\d\)", shows[0]);
+        var shows = output.Split('\n').Where(l => l.StartsWith("[show] HHH_Player02")).Skip(1).ToArray();
+        Assert.Contains("StickDirection=2", output.Split('\n').First(l => l.StartsWith("[show] HHH_Player02")));
+        Assert.Contains("ActionNum=2 StickDirection=0", shows[0]);
+        Assert.Matches(@"pos=\(0\.\d\d, 0\.08, [4-6]\.\d\d\)", shows[0]);
         Assert.Contains("ActionNum=3", shows[1]);
         Assert.Contains("isGround=False", shows[1]);
         Assert.Contains("ActionNum=6", shows[2]);
@@ -148,7 +149,7 @@ public class BattleTests
     public void BrokenCoverLeadsToThePunchRushAndBack()
     {
         string rush = string.Concat(Enumerable.Range(0, 10).Select(i => Run.Shake(i % 2 == 0 ? "L" : "R") + "wait 12\n"));
-        var output = Run.Scene("battle", Run.Skip + Run.Shake("L") + "wait 130\n" + Run.Shake("R") + "wait 150\nshow PunchRushStage\nwait 150\nshow CountDownText\n" +
+        var output = Run.Scene("battle", Run.Skip + Run.Shake("L") + "wait 130\n" + Run.Shake("R") + "wait 150\nshow PunchRushStage\nwait 150\nshow CountDownText\nshow Reticle\n" +
             rush + "wait 500\nshow PunchRushStage\nshow WeaknessCover\n", setup: () =>
         {
             Run.Only(EnemyController.State.Idle);
@@ -159,6 +160,7 @@ public class BattleTests
         Assert.True(cracked > 0 && broken > cracked && block > broken);
         Assert.Contains("[show] PunchRushStage active=True", output);
         Assert.Contains("text=\"Go\"", output);
+        Assert.Contains("[show] Reticle active=False", output);
         Assert.Contains("[sound] SFX 62", output);
         Assert.Contains("[sound] SFX 61", output);
         Assert.Contains("DummyFunction", output);
