@@ -6,8 +6,6 @@ namespace Cinemachine
 {
     public class CinemachineVirtualCamera : MonoBehaviour
     {
-        public int Priority = 10;
-        public Transform Follow;
         public Transform LookAt;
     }
 

@@ -24,7 +24,6 @@ namespace CriWare
     public class CriAtomCueSheet
     {
         public string name;
-        public string acbFile;
         public CriAtomExAcb acb;
     }
 
@@ -36,7 +35,7 @@ namespace CriWare
         public void AddCueSheet(string sheetName, int cueCount)
         {
             var cues = Enumerable.Range(0, cueCount).Select(i => new CriAtomEx.CueInfo { id = i, name = i.ToString() }).ToArray();
-            var sheet = new CriAtomCueSheet { name = sheetName, acbFile = sheetName + ".acb", acb = new CriAtomExAcb { sheet = sheetName, cues = cues } };
+            var sheet = new CriAtomCueSheet { name = sheetName, acb = new CriAtomExAcb { sheet = sheetName, cues = cues } };
             cueSheets = cueSheets.Append(sheet).ToArray();
         }
 

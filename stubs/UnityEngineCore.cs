@@ -16,7 +16,6 @@ namespace UnityEngine
     public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
     public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-    public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
     public class CreateAssetMenuAttribute : Attribute { public string menuName; }
     public class ExecuteInEditMode : Attribute { }
     public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
@@ -173,8 +172,6 @@ namespace UnityEngine
         }
 
         internal static void AddInvoke(MonoBehaviour mb, string name, float t) => invokes.Add((mb, name, t));
-        internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.RemoveAll(i => i.mb == mb && (name == null || i.method == name));
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Any(i => i.mb == mb && (name == null || i.method == name));
 
         static void StepInvokes()
         {
@@ -247,7 +244,6 @@ namespace UnityEngine
         public virtual string name { get; set; }
         static int nextId;
         readonly int id = ++nextId;
-        public int GetInstanceID() => id;
 
         public static bool operator ==(Object a, Object b)
         {
@@ -273,8 +269,6 @@ namespace UnityEngine
             Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
                 .FirstOrDefault(c => type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled));
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T[] FindObjectsOfType<T>() where T : Object =>
-            Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, null, null, false);
@@ -405,7 +399,6 @@ namespace UnityEngine
         }
 
         internal bool isPrefab => transform.root.gameObject.isPrefabRoot;
-        internal bool dontDestroyRoot => transform.root.gameObject.dontDestroy;
 
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfField;
@@ -514,8 +507,6 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag) =>
             Engine.SceneObjects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.SceneObjects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     /// <summary>Fills null serialized collections and classes, as Unity's deserializer leaves none null.</summary>
@@ -566,7 +557,6 @@ namespace UnityEngine
     {
         bool enabledField = true;
         internal bool started;
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
 
         public bool enabled
         {
@@ -692,16 +682,7 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 
-        public void StopAllCoroutines()
-        {
-            foreach (var c in Engine.coroutines.Where(c => c.owner == this)) c.done = true;
-        }
-
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
@@ -731,9 +712,7 @@ namespace UnityEngine
     {
         public static void Log(object message) => Engine.Log(message?.ToString() ?? "Null");
         public static void LogError(object message) => Engine.Log("[error] " + message);
-        public static void LogWarning(object message) => Engine.Log("[warning] " + message);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public static class Application
@@ -777,7 +756,6 @@ namespace UnityEngine
         public Material(Material source) { name = source.name; color = source.color; foreach (var p in source.floats) floats[p.Key] = p.Value; }
         public void SetFloat(string prop, float v) => floats[prop] = v;
         public float GetFloat(string prop) => floats.TryGetValue(prop, out var v) ? v : 0f;
-        public bool HasProperty(string prop) => floats.ContainsKey(prop);
         /// <summary>Stand-in only: the values a screen would show.</summary>
         public IReadOnlyDictionary<string, float> Values => floats;
     }
@@ -807,21 +785,16 @@ namespace UnityEngine
             }
             set { if (mats.Length == 0) mats = new[] { value }; else mats[0] = value; }
         }
-        public Material sharedMaterial { get => material; set => material = value; }
         public Material[] materials { get => mats; set => mats = value; }
-        public Material[] sharedMaterials { get => mats; set => mats = value; }
     }
 
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
-    public class Light : Behaviour { }
     public class Canvas : Behaviour { }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class AnimationCurve
@@ -830,7 +803,6 @@ namespace UnityEngine
         public AnimationCurve() { keys = new Keyframe[0]; }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
         public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-        public static AnimationCurve Constant(float t0, float t1, float v) => Linear(t0, v, t1, v);
         public int length => keys.Length;
 
         /// <summary>Linear between keys, held before the first and after the last.</summary>

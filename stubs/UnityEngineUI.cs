@@ -12,7 +12,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public RectTransform rectTransform => gameObject.GetComponent<RectTransform>();
     }
 
     public class Text : Graphic
@@ -27,19 +26,13 @@ namespace UnityEngine.UI
         public float fillAmount { get; set; } = 1f;
     }
 
-    public class RawImage : Graphic { }
-
     public struct ColorBlock
     {
         public Color normalColor { get; set; }
-        public Color highlightedColor { get; set; }
-        public Color pressedColor { get; set; }
         public Color selectedColor { get; set; }
-        public Color disabledColor { get; set; }
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
-            normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.gray,
-            selectedColor = Color.white, disabledColor = Color.gray
+            normalColor = Color.white, selectedColor = Color.white
         };
     }
 
@@ -57,7 +50,6 @@ namespace UnityEngine.UI
     {
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
         public Navigation navigation { get; set; }
-        public bool interactable { get; set; } = true;
         public void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
     }
 
@@ -65,11 +57,6 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-    }
-
-    public class Toggle : Selectable
-    {
-        public bool isOn { get; set; }
     }
 
     public class InputField : Selectable
@@ -89,7 +76,6 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem es) { }
-        public GameObject selectedObject { get; set; }
     }
 
     public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Select = 9, Deselect = 10, Submit = 15, Cancel = 16 }
@@ -133,7 +119,7 @@ namespace UnityEngine.EventSystems
             if (selected == currentSelectedGameObject) return;
             var old = currentSelectedGameObject;
             currentSelectedGameObject = selected;
-            var data = new BaseEventData(this) { selectedObject = selected };
+            var data = new BaseEventData(this);
             old?.GetComponent<EventTrigger>()?.Fire(EventTriggerType.Deselect, data);
             selected?.GetComponent<EventTrigger>()?.Fire(EventTriggerType.Select, data);
         }
@@ -148,14 +134,12 @@ namespace UnityEngine.Playables
     {
         internal PlayableDirector director;
         public void SetSpeed(double speed) { if (director != null) director.speed = speed; }
-        public double GetSpeed() => director?.speed ?? 1;
     }
 
     public struct PlayableGraph
     {
         internal PlayableDirector director;
         public Playable GetRootPlayable(int index) => new Playable { director = director };
-        public bool IsValid() => director != null;
     }
 
     /// <summary>A timeline is a list of (time, event) signals the scene gives it, fired as its time passes.</summary>
@@ -164,7 +148,6 @@ namespace UnityEngine.Playables
         readonly List<(double time, UnityEvent signal)> signals = new List<(double, UnityEvent)>();
         internal double speed = 1;
         public double time { get; set; }
-        public double duration => signals.Count == 0 ? 0 : signals.Max(s => s.time);
         public PlayState state { get; private set; }
         public PlayableGraph playableGraph => new PlayableGraph { director = this };
 

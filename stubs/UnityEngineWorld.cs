@@ -8,9 +8,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentField;
         internal readonly List<Transform> children = new List<Transform>();
@@ -55,7 +53,6 @@ namespace UnityEngine
         public Transform root => parentField == null ? this : parentField.root;
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Transform Find(string n)
         {
@@ -88,9 +85,6 @@ namespace UnityEngine
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * p;
-        public Vector3 InverseTransformPoint(Vector3 p) => Quaternion.Inverse(rotation) * (p - position);
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
@@ -98,16 +92,6 @@ namespace UnityEngine
         {
             Vector3 d = worldPosition - position;
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
-        }
-
-        public void Translate(Vector3 t) => position += rotation * t;
-        public void Translate(Vector3 t, Space s) => position += s == Space.Self ? rotation * t : t;
-        public void Rotate(Vector3 euler) => localRotation = localRot * Quaternion.Euler(euler);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Rotate(Vector3 euler, Space s)
-        {
-            if (s == Space.Self) Rotate(euler);
-            else rotation = Quaternion.Euler(euler) * rotation;
         }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -121,7 +105,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get; set; }
-        public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
     }
 
     public struct Bounds
@@ -180,15 +163,6 @@ namespace UnityEngine
         internal override Vector3 HalfSize => Vector3.one * radius;
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        internal override Vector3 HalfSize => new Vector3(radius, height * 0.5f, radius);
-    }
-
-    public class MeshCollider : BoxCollider { }
-
     public class ControllerColliderHit
     {
         public CharacterController controller { get; internal set; }
@@ -223,7 +197,7 @@ namespace UnityEngine
             var me = bounds;
             foreach (var c in Physics.LiveColliders())
             {
-                if (c == this || c.isTrigger || c.gameObject == gameObject || !Physics.Collides(gameObject.layer, c.gameObject.layer)) continue;
+                if (c == this || c.isTrigger || c.gameObject == gameObject) continue;
                 if (!me.Intersects(c.bounds)) continue;
                 var hit = new ControllerColliderHit { controller = this, collider = c, point = c.ClosestPoint(p), moveDirection = motion.normalized };
                 foreach (var b in gameObject.GetComponents<MonoBehaviour>())
@@ -232,25 +206,19 @@ namespace UnityEngine
             return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
         }
 
-        public bool SimpleMove(Vector3 speed) { Move((speed + Physics.gravity) * Time.deltaTime); return isGrounded; }
     }
 
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public RigidbodyConstraints constraints { get; set; }
         internal Vector3? moveTo;
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public void MovePosition(Vector3 p) { moveTo = p; }
-        public void MoveRotation(Quaternion q) { transform.rotation = q; }
 
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
@@ -280,8 +248,6 @@ namespace UnityEngine
         public Transform transform => collider.transform;
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public ContactPoint[] contacts { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
-        public ContactPoint GetContact(int i) => contacts[i];
     }
 
     public struct RaycastHit
@@ -299,26 +265,16 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static int GetMask(params string[] names) => 0;
     }
 
     /// <summary>Plain physics: axis-aligned boxes, gravity, and the contact messages.</summary>
     public static class Physics
     {
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         public const int DefaultRaycastLayers = ~(1 << 2);
 
-        internal static void Reset() { touching.Clear(); ignored.Clear(); }
-
-        public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
-        {
-            var k = (Math.Min(a, b), Math.Max(a, b));
-            if (ignore) ignored.Add(k); else ignored.Remove(k);
-        }
-
-        internal static bool Collides(int a, int b) => !ignored.Contains((Math.Min(a, b), Math.Max(a, b)));
+        internal static void Reset() { touching.Clear(); }
 
         internal static List<Collider> LiveColliders() =>
             Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.Live).ToList();
@@ -339,7 +295,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     Collider a = cols[i], b = cols[j];
-                    if (a.gameObject == b.gameObject || !Collides(a.gameObject.layer, b.gameObject.layer)) continue;
+                    if (a.gameObject == b.gameObject) continue;
                     var ra = a.attachedRigidbody; var rb = b.attachedRigidbody;
                     if (ra != null && ra == rb) continue;
                     if (a.bounds.Intersects(b.bounds)) now.Add((a, b));
@@ -372,7 +328,7 @@ namespace UnityEngine
                 if (!mine.Live || mine.isTrigger) continue;
                 foreach (var c in LiveColliders())
                 {
-                    if (c.isTrigger || c.attachedRigidbody != null || c is CharacterController || !Collides(rb.gameObject.layer, c.gameObject.layer)) continue;
+                    if (c.isTrigger || c.attachedRigidbody != null || c is CharacterController) continue;
                     Bounds m = mine.bounds, o = c.bounds;
                     if (!m.Intersects(o) || rb.velocity.y > 0) continue;
                     float lift = o.max.y - m.min.y;
@@ -408,8 +364,6 @@ namespace UnityEngine
             Vector3 lo = new Vector3(Math.Max(a.min.x, b.min.x), Math.Max(a.min.y, b.min.y), Math.Max(a.min.z, b.min.z));
             Vector3 hi = new Vector3(Math.Min(a.max.x, b.max.x), Math.Min(a.max.y, b.max.y), Math.Min(a.max.z, b.max.z));
             var col = new Collision { collider = other, contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = (a.center - b.center).normalized } } };
-            var r1 = self.attachedRigidbody; var r2 = other.attachedRigidbody;
-            col.relativeVelocity = (r1 != null ? r1.velocity : Vector3.zero) - (r2 != null ? r2.velocity : Vector3.zero);
             Receivers(self, m => Engine.Call(m, "OnCollisionEnter", col));
         }
 
@@ -496,13 +450,6 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(new Vector3(p.x / Screen.width, p.y / Screen.height, 0));
 
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            Vector3 l = transform.InverseTransformPoint(w);
-            float th = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            if (Math.Abs(l.z) < 1e-6f) return new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0);
-            return new Vector3((l.x / l.z / (th * aspect) * 0.5f + 0.5f) * Screen.width, (l.y / l.z / th * 0.5f + 0.5f) * Screen.height, l.z);
-        }
     }
 
     public enum KeyCode
@@ -519,7 +466,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static readonly bool[] mouse = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
         static Vector2 mouseDelta, nextDelta;
-        public static Vector3 mousePosition { get; set; } = new Vector3(960, 540, 0);
 
         internal static void Reset()
         {
@@ -555,12 +501,9 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => up.Contains(k);
         public static bool GetMouseButton(int b) => mouse[b];
         public static bool GetMouseButtonDown(int b) => mouseDown[b];
-        public static bool GetMouseButtonUp(int b) => mouseUp[b];
         public static bool anyKey => held.Count > 0 || mouse.Any(m => m);
-        public static bool anyKeyDown => down.Count > 0 || mouseDown.Any(m => m);
 
         public static float GetAxis(string axis)
         {
@@ -574,25 +517,19 @@ namespace UnityEngine
             }
         }
 
-        public static float GetAxisRaw(string axis) => GetAxis(axis);
-        public static bool GetButton(string b) => b == "Jump" ? GetKey(KeyCode.Space) : b == "Fire1" && GetMouseButton(0);
-        public static bool GetButtonDown(string b) => b == "Jump" ? GetKeyDown(KeyCode.Space) : b == "Fire1" && GetMouseButtonDown(0);
+        public static bool GetButton(string b) => b == "Jump" && GetKey(KeyCode.Space);
     }
 
     public struct AnimatorStateInfo
     {
         public int shortNameHash { get; internal set; }
-        public int fullPathHash => shortNameHash;
         public float normalizedTime { get; internal set; }
         public float length => 1f;
-        internal string name;
-        public bool IsName(string n) => n == name;
     }
 
     public class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     /// <summary>Keeps its parameters and state; a behaviour attached to a state hears its trigger.</summary>
@@ -605,7 +542,6 @@ namespace UnityEngine
         float stateTime;
         public float speed { get; set; } = 1f;
         public IReadOnlyDictionary<string, object> Values => values;
-        public string CurrentState => state;
 
         /// <summary>Stand-in only: the scene attaches a behaviour to a state.</summary>
         public void AddBehaviour(string stateName, StateMachineBehaviour b) => behaviours.Add((stateName, b));
@@ -614,10 +550,7 @@ namespace UnityEngine
         public void SetInteger(string n, int v) => values[n] = v;
         public void SetFloat(string n, float v) => values[n] = v;
         public void SetBool(string n, bool v) => values[n] = v;
-        public int GetInteger(string n) => values.TryGetValue(n, out var v) && v is int i ? i : 0;
         public float GetFloat(string n) => values.TryGetValue(n, out var v) && v is float f ? f : 0f;
-        public bool GetBool(string n) => values.TryGetValue(n, out var v) && v is bool b && b;
-        public void ResetTrigger(string n) => values.Remove(n);
 
         public void SetTrigger(string n)
         {
@@ -641,34 +574,24 @@ namespace UnityEngine
         }
 
         public void SetLayerWeight(int layer, float w) => weights[layer] = w;
-        public float GetLayerWeight(int layer) => weights.TryGetValue(layer, out var w) ? w : layer == 0 ? 1f : 0f;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) =>
-            new AnimatorStateInfo { shortNameHash = StringToHash(state), normalizedTime = stateTime, name = state };
+            new AnimatorStateInfo { shortNameHash = StringToHash(state), normalizedTime = stateTime };
 
         void Update() { stateTime += Time.deltaTime * speed; }
     }
 
-    public class Animation : Behaviour
-    {
-        public bool isPlaying { get; private set; }
-        public bool Play() { isPlaying = true; return true; }
-        public bool Play(string name) { isPlaying = true; return true; }
-    }
+    public class Animation : Behaviour { }
 
     public struct ParticleCollisionEvent
     {
         public Component colliderComponent { get; internal set; }
-        public Vector3 intersection { get; internal set; }
     }
 
     /// <summary>Its particles are plainly a box in front of it; colliders they touch hear of it.</summary>
     public class ParticleSystem : Component
     {
         public Vector3 reach { get; set; } = new Vector3(1, 1, 5);
-        public bool isPlaying { get; private set; } = true;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
 
         List<Collider> Touched()
         {
@@ -680,14 +603,14 @@ namespace UnityEngine
         {
             events.Clear();
             foreach (var c in Touched().Where(c => c.gameObject == other))
-                events.Add(new ParticleCollisionEvent { colliderComponent = c, intersection = c.bounds.center });
+                events.Add(new ParticleCollisionEvent { colliderComponent = c });
             return events.Count;
         }
 
         // Each frame it plays, the objects its particles touch are reported to its scripts.
         internal void Emit()
         {
-            if (!isPlaying || !gameObject.activeInHierarchy) return;
+            if (!gameObject.activeInHierarchy) return;
             foreach (var go in Touched().Select(c => c.gameObject).Distinct().ToList())
                 foreach (var m in gameObject.GetComponents<MonoBehaviour>())
                     if (m.enabled && m.awoken) Engine.Call(m, "OnParticleCollision", go);
@@ -721,7 +644,6 @@ namespace UnityEngine
         public static void Click(string text) => clicks.Add(text);
 
         public static void Label(Rect r, string text) => labels.Add(text);
-        public static bool Button(Rect r, string text) { labels.Add("[" + text + "]"); return clicks.Contains(text); }
         public static bool Toggle(Rect r, bool value, string text)
         {
             if (clicks.Contains(text)) value = !value;
@@ -733,9 +655,7 @@ namespace UnityEngine
     public static class GUILayout
     {
         public static void Label(string text, params GUILayoutOption[] options) => GUI.labels.Add(text);
-        public static bool Button(string text, params GUILayoutOption[] options) => GUI.Button(default, text);
         public static GUILayoutOption Width(float w) => new GUILayoutOption();
-        public static GUILayoutOption Height(float h) => new GUILayoutOption();
         public static void BeginHorizontal(params GUILayoutOption[] o) { }
         public static void EndHorizontal() { }
         public static void BeginVertical(params GUILayoutOption[] o) { }
@@ -755,9 +675,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction a) => calls.Add(a);
-        public void RemoveListener(UnityAction a) => calls.Remove(a);
-        public void RemoveAllListeners() => calls.Clear();
-        public int GetListenerCount() => calls.Count;
         public void Invoke() { foreach (var c in calls.ToList()) c(); }
     }
 
@@ -766,26 +683,17 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> a) => calls.Add(a);
-        public void RemoveListener(UnityAction<T0> a) => calls.Remove(a);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 arg) { foreach (var c in calls.ToList()) c(arg); }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex { get; internal set; }
-        public string name { get; internal set; }
-    }
-
     /// <summary>Loads a scene the start registered, by build index, at the end of the frame.</summary>
     public static class SceneManager
     {
         static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
         static int? pending;
-        static Scene active;
 
         /// <summary>Stand-in only: the start registers how to build each scene.</summary>
         public static void Register(int buildIndex, string name, Action build) => scenes[buildIndex] = (name, build);
@@ -793,13 +701,11 @@ namespace UnityEngine.SceneManagement
         /// <summary>Stand-in only: builds a scene as Unity does when it loads one.</summary>
         public static void Build(int buildIndex)
         {
-            active = new Scene { buildIndex = buildIndex, name = scenes[buildIndex].name };
             Engine.BeginScene();
             scenes[buildIndex].build();
             Engine.EndScene();
         }
 
-        public static Scene GetActiveScene() => active;
 
         public static void LoadScene(int buildIndex)
         {
