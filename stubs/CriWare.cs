@@ -53,10 +53,12 @@ namespace CriWare
         public string cueName = "";
         public float volume = 1f;
 
-        public void Play() => Engine.Log("[sound] " + cueSheet + " " + cueName);
-        public void Play(int cueId) => Engine.Log("[sound] " + cueSheet + " " + cueId);
-        public void Stop() => Engine.Log("[sound] stop " + cueSheet + " " + cueName);
-        public void Pause(bool sw) => Engine.Log("[sound] " + (sw ? "pause " : "resume ") + cueSheet + " " + cueName);
+        string playing;
+
+        public void Play() => Engine.Log("[sound] " + cueSheet + " " + (playing = cueName));
+        public void Play(int cueId) => Engine.Log("[sound] " + cueSheet + " " + (playing = cueId.ToString()));
+        public void Stop() => Engine.Log("[sound] stop " + cueSheet + " " + (playing ?? cueName));
+        public void Pause(bool sw) => Engine.Log("[sound] " + (sw ? "pause " : "resume ") + cueSheet + " " + (playing ?? cueName));
     }
 
     public class CriAtomExPlayback

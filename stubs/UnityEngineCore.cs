@@ -49,7 +49,6 @@ namespace UnityEngine
             Time.Reset(); Input.Reset(); Physics.Reset(); GUI.labels.Clear(); GUI.clicks.Clear();
             Application.quitRequested = false; SceneManager.Reset();
             Random.InitState(0);
-            Camera.ResetMain();
         }
 
         /// <summary>While a scene is built, fields are set first; Awake and OnEnable run at the end for all.</summary>

@@ -439,7 +439,6 @@ namespace UnityEngine
         public float aspect => (float)Screen.width / Screen.height;
         public static Camera main => Engine.SceneObjects.Where(g => g.activeInHierarchy && g.tag == "MainCamera")
             .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
-        internal static void ResetMain() { }
 
         public Ray ViewportPointToRay(Vector3 v)
         {
