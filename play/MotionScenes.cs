@@ -6,12 +6,12 @@ namespace Play
 {
     public static partial class Scenes
     {
-        static GameObject Kept()
+        /// <summary>The JoyconManager, kept across scene loads by DontDestroyScript.</summary>
+        static void Kept()
         {
             var jm = Obj("JoyconManager");
             jm.AddComponent<JoyconManager>();
             jm.AddComponent<DontDestroyScript>();
-            return jm;
         }
 
         // ---- the Joy-Con test scene (J16, J17) ----
