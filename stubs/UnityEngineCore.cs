@@ -122,10 +122,10 @@ namespace UnityEngine
             }
         }
 
-        internal static void Send(string message, bool startedOnly = true)
+        static void Send(string message)
         {
             foreach (var b in Live())
-                if (!startedOnly || b.started) Call(b, message);
+                if (b.started) Call(b, message);
         }
 
         /// <summary>One frame of 1/50 s of real time.</summary>
@@ -150,7 +150,6 @@ namespace UnityEngine
             foreach (var ps in SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<ParticleSystem>()).ToList()) ps.Emit();
             StepCoroutines();
             StepInvokes();
-            Send("LateUpdate");
             GUI.labels.Clear();
             Send("OnGUI");
             GUI.clicks.Clear();
