@@ -27,6 +27,17 @@ namespace Play
             return pf;
         }
 
+        /// <summary>The screen root with the main camera, its CameraController_01 and the reticle it draws.</summary>
+        static CameraController_01 ScreenRootCamera(Managers m, GameObject player, GameObject target)
+        {
+            var screenRoot = Obj("ScreenRoot");
+            var cam = Obj("Main Camera", screenRoot, new Vector3(0, 4, -10), "MainCamera");
+            cam.AddComponent<Camera>();
+            return Add<CameraController_01>(cam, "cpdb", controlDatabase, "punchLimitPoint", Obj("PunchLimitPoint", cam, new Vector3(0, 4, 90)),
+                "jim", m.input, "screenRoot", screenRoot, "player", player, "targetRoot", target, "reticle", UI("Reticle", m.canvas).AddComponent<Image>(),
+                "reticleSprites", new[] { Sprite.Placeholder("ReticleCanPunch"), Sprite.Placeholder("ReticleCannotPunch") });
+        }
+
         static Fighters Player(Managers m, GameObject target, EventMGR eventMGR)
         {
             var f = new Fighters();
@@ -46,16 +57,10 @@ namespace Play
                 Add<StepSoundTrriger>(foot, "isPlayer", true, "soundManagar", m.sound);
             }
 
-            var screenRoot = Obj("ScreenRoot");
-            var cam = Obj("Main Camera", screenRoot, new Vector3(0, 4, -10), "MainCamera");
-            cam.AddComponent<Camera>();
-            var limit = Obj("PunchLimitPoint", cam, new Vector3(0, 4, 90));
-            var reticle = UI("Reticle", m.canvas);
-            f.reticle = reticle;
-            f.camera = Add<CameraController_01>(cam, "cpdb", controlDatabase, "punchLimitPoint", limit, "jim", m.input,
-                "screenRoot", screenRoot, "player", player, "targetRoot", target, "reticle", reticle.AddComponent<Image>(),
-                "reticleSprites", new[] { Sprite.Placeholder("ReticleCanPunch"), Sprite.Placeholder("ReticleCannotPunch") });
-            reticle.SetActive(false);
+            f.camera = ScreenRootCamera(m, player, target);
+            var screenRoot = f.camera.screenRoot;
+            f.reticle = f.camera.reticle.gameObject;
+            f.reticle.SetActive(false);
 
             var aura = Effect("HandAura", 10f);
             var hands = new List<HandController_02>();

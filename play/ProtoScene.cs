@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.UI;
 
 namespace Play
 {
@@ -25,13 +24,8 @@ namespace Play
             enemy.AddComponent<Animator>().AddBehaviour("Attack", ScriptableObject.CreateInstance<AttackBehavior>());
             Add<EnemyMainController>(enemy, "target", player.transform);
 
-            var screenRoot = Obj("ScreenRoot");
-            var cam = Obj("Main Camera", screenRoot, new Vector3(0, 4, -10), "MainCamera");
-            cam.AddComponent<Camera>();
-            var reticle = UI("Reticle", m.canvas).AddComponent<Image>();
-            var camera = Add<CameraController_01>(cam, "cpdb", controlDatabase, "punchLimitPoint", Obj("PunchLimitPoint", cam, new Vector3(0, 4, 90)),
-                "jim", m.input, "screenRoot", screenRoot, "player", player, "targetRoot", Obj("TargetRoot", enemy, new Vector3(0, 10, 60)), "reticle", reticle,
-                "reticleSprites", new[] { Sprite.Placeholder("ReticleCanPunch"), Sprite.Placeholder("ReticleCannotPunch") });
+            var camera = ScreenRootCamera(m, player, Obj("TargetRoot", enemy, new Vector3(0, 10, 60)));
+            var screenRoot = camera.screenRoot;
 
             var hands = new GameObject[2];
             var roots = new Transform[2];
