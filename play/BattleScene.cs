@@ -166,7 +166,7 @@ namespace Play
                 "effectPf_coreAura", GameObject.Prefab("CoreAura"), "soundManagar", m.sound);
             foreach (var h in f.hands) Set(h, "rockCover", cover);
 
-            // The interface: HP bars, the skip text, the victory and lose screens.
+            // The interface: HP bars, the skip text on the movie's stage, the victory and lose screens.
             var gauge = GameObject.Prefab("HpGauge");
             gauge.AddComponent<RectTransform>();
             gauge.AddComponent<Image>();
@@ -178,8 +178,9 @@ namespace Play
                 Add<Br_HpBar>(bar, "hp_object", who, "GuageColors", new[] { Color.red, new Color(1, 1, 0), Color.green }, "Bar", gauge, "speed", 100f);
                 hpBars.Add(bar);
             }
-            var skipJapanese = Label("SkipText_Japanese", m.canvas, "+ボタンでスキップ").gameObject;
-            var skipEnglish = Label("SkipText_English", m.canvas, "Press + to skip").gameObject;
+            var movieStage = Obj("PreBattleMovieStage");
+            var skipJapanese = Label("SkipText_Japanese", movieStage, "+ボタンでスキップ").gameObject;
+            var skipEnglish = Label("SkipText_English", movieStage, "Press + to skip").gameObject;
             skipJapanese.SetActive(false);
             skipEnglish.SetActive(false);
             var timer = Obj("Timer").AddComponent<TimeCount>();
@@ -223,7 +224,6 @@ namespace Play
             rushDirector.AddSignal(10, rushAnimation.BeginSlowMotion);
             stage.SetActive(false);
 
-            var movieStage = Obj("PreBattleMovieStage");
             var movie = movieStage.AddComponent<PlayableDirector>();
             movie.AddSignal(6, eventMGR.EndPreBattleMovie);
             var bgm = Obj("BattleBGM");

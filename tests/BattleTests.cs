@@ -18,8 +18,9 @@ public class BattleTests
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(0f, Get<TimeCount>("Timer").elapsedTime);
 
-        output = Run.Scene("battle", Run.Skip + "wait 50\nshow Reticle\nshow PlayerHpBar\n");
+        output = Run.Scene("battle", Run.Skip + "wait 50\nshow Reticle\nshow PlayerHpBar\nshow SkipText_Japanese\n");
         Assert.Contains("[show] Reticle active=True", output);
+        Assert.Contains("[show] SkipText_Japanese active=False", output);
         Assert.Contains("[show] PlayerHpBar active=True pos=(0.00, 0.00, 0.00) rot=(0.00, 0.00, 0.00) anchored=(0.00, 0.00) alpha=1", output);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Get<TimeCount>("Timer").elapsedTime > 0.5f);
