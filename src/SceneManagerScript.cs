@@ -17,11 +17,15 @@ public class SceneManagerScript : MonoBehaviour
     public GameObject fightButton;
     public GameObject battleButton;
 
-    // フェードアウトしてからシーンを読み込む
+    // フェードアウトしてからシーンを読み込む。読み込むシーンは止まっていない時間で始まる
     public void FadeAndLoad(int buildIndex)
     {
         UnityEvent onComplete = new UnityEvent();
-        onComplete.AddListener(() => SceneManager.LoadScene(buildIndex));
+        onComplete.AddListener(() =>
+        {
+            Time.timeScale = 1f;
+            SceneManager.LoadScene(buildIndex);
+        });
         fade.StartFadeOut(fadeTime, onComplete);
     }
 

@@ -186,7 +186,7 @@ public class BattleTests
     public void VictoryShowsTheRecordsAndGoesBackToTheTitle()
     {
         var output = Run.Scene("battle", Run.Skip + Run.Shake("L") + "wait 200\nshow VictoryUI\nshow Record1\nshow Record2\nshow EnemyHpBar\n" +
-            Run.Press("R", "DPAD_DOWN") + "wait 60\n", setup: () =>
+            Run.Press("R", "DPAD_DOWN") + "wait 60\n" + Run.TitleToSelect + "show BestTime\n", setup: () =>
         {
             Run.Only(EnemyController.State.Idle);
             Scenes.enemyDatabase.maxHp = 30;
@@ -199,12 +199,14 @@ public class BattleTests
         Assert.Contains("text=\"5:00.000\"", output);
         Assert.Contains("[show] EnemyHpBar active=False", output);
         Assert.Contains("[scene] loading title", output);
+        Assert.Contains("[scene] loading select", output);
+        Assert.Matches("BestTime .*text=\"0:0[1-3]\\.\\d\\d\\d\"", output);
     }
 
     [Fact]
     public void LosingShowsTheLoseScreenAndGoesBackToTheTitle()
     {
-        var output = Run.Scene("battle", Run.Skip + "wait 300\nshow LoseUI\n" + Run.Press("R", "DPAD_DOWN") + "wait 60\n", setup: () =>
+        var output = Run.Scene("battle", Run.Skip + "wait 300\nshow LoseUI\n" + Run.Press("R", "DPAD_DOWN") + "wait 60\n" + Run.TitleToSelect, setup: () =>
         {
             Run.Only(EnemyController.State.Punch);
             Scenes.playerDatabase.maxHp = 50;
@@ -212,6 +214,7 @@ public class BattleTests
         Assert.Contains("[sound] SFX 36", output);
         Assert.Contains("[show] LoseUI active=True", output);
         Assert.Contains("[scene] loading title", output);
+        Assert.Contains("[scene] loading select", output);
     }
 
     [Fact]

@@ -30,6 +30,9 @@ static class Run
     /// <summary>The battle past its pre-battle movie, skipped with R PLUS.</summary>
     public const string Skip = "jc R PLUS down\nwait 1\njc R PLUS up\nwait 60\n";
 
+    /// <summary>On the title: the language panel, Japanese, and on to the stage select.</summary>
+    public static readonly string TitleToSelect = Press("R", "DPAD_RIGHT") + "wait 15\n" + Press("R", "DPAD_RIGHT") + "wait 60\n";
+
     /// <summary>The enemy only ever takes this action.</summary>
     public static void Only(EnemyController.State action)
     {
