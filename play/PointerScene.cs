@@ -6,9 +6,9 @@ namespace Play
 {
     public static partial class Scenes
     {
-        // ---- the pointer prototype scene (J19) ----
+        // ---- the pointer prototype scene (J19), aimed with the pointers or with the camera (Gyro) ----
 
-        static void Pointer()
+        static void Pointer(GameSetter.ControlMode mode)
         {
             var m = Common();
             var player = Obj("HHH_Player02", tag: "Player", layer: 17);
@@ -64,7 +64,7 @@ namespace Play
                 model.AddComponent<Animator>();
                 Add<HandAnimationController>(model, "HandAuraPf", aura, "HandAura_Pos", Obj("AuraPos", model, hand.transform.position));
             }
-            Add<GameSetter>(Obj("GameSetter"), "controlMode", GameSetter.ControlMode.Pointer, "twoPointer", true,
+            Add<GameSetter>(Obj("GameSetter"), "controlMode", mode, "twoPointer", true,
                 "Pointer_Left", pointers[0], "Pointer_Right", pointers[1], "ReticleImg", UI("Reticle", m.canvas),
                 "imageStabilization_Pointer", 0.02f, "gyroSpeed_Pointer", 50f, "imageStabilization_Gyro", 0.02f, "gyroSpeed_Gyro", 2f, "rotSpeed", 2f,
                 "punchSpeed", 30f, "punchTime", 2f, "returnTime", 1f, "runSpeed", 12f, "walkSpeed", 3f, "jumpPower", 12f);

@@ -91,15 +91,22 @@ public class TestSceneTests
     }
 
     [Fact]
-    public void PointerPrototypeCameraTurnsTheScreenRootInGyroMode()
+    public void PointerPrototypeInGyroModeTurnsTheCameraAndPunchesWhereItLooks()
     {
-        var game = Run.Start("pointer", out var output);
-        game.Run("wait 2\n");
-        Game.Find("GameSetter").GetComponent<GameSetter>().controlMode = GameSetter.ControlMode.Gyro;
-        game.Run("jc R gyro 0 0 0.5\nwait 10\njc R gyro 0 0 0\nwait 1\nshow ScreenRoot\njc R stick 1 0\nwait 5\njc R stick 0 0\nwait 1\nshow ScreenRoot\n");
-        var roots = output.ToString().Split('\n').Where(l => l.StartsWith("[show] ScreenRoot")).ToArray();
+        var output = Run.Scene("pointer-gyro", "wait 2\njc R gyro 0 0 0.5\nwait 10\njc R gyro 0 0 0\nwait 1\nshow ScreenRoot\njc R gyro 0 0 -0.5\nwait 10\n" +
+            "jc R gyro 0 0.5 0\nwait 5\njc R gyro 0 0 0\nwait 1\nshow ScreenRoot\n" + Run.Press("R", "DPAD_LEFT") + "show ScreenRoot\n" +
+            Run.Shake("R") + "wait 60\nshow Enemy\n" + Punch("R", "SHOULDER_2") + "wait 60\njc R SHOULDER_2 up\nwait 60\n" +
+            Punch("L", "SHOULDER_2") + "wait 60\njc L SHOULDER_2 up\nwait 60\nshow Enemy\nshow Pointer_L\nshow Pointer_R\n");
+        var roots = output.Split('\n').Where(l => l.StartsWith("[show] ScreenRoot")).ToArray();
         Assert.Contains("rot=(0.00, 10.00, 0.00)", roots[0]);
-        Assert.DoesNotContain("rot=(0.00, 10.00, 0.00)", roots[1]);
+        Assert.Contains("rot=(355.00, 0.00, 0.00)", roots[1]);
+        Assert.Contains("rot=(0.00, 0.00, 0.00)", roots[2]);
+        Assert.InRange(output.IndexOf("hp=2000"), 0, output.IndexOf("[sound] SFX 9"));
+        Assert.Equal(2, output.Split('\n').Count(l => l == "[sound] SFX 12"));
+        Assert.Contains("hp=1920", output);
+        Assert.Contains("[show] Pointer_L active=False", output);
+        Assert.Contains("[show] Pointer_R active=False", output);
+        Assert.DoesNotContain("[exception]", output);
     }
 
     [Fact]
