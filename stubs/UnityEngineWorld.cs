@@ -217,18 +217,20 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public float mass { get; set; } = 1f;
         internal Vector3? moveTo;
+        internal Vector3 added;
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public void MovePosition(Vector3 p) { moveTo = p; }
 
+        /// <summary>The velocity change waits for the next physics step, after the scripts' own FixedUpdate.</summary>
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
             switch (mode)
             {
-                case ForceMode.Impulse: velocity += f / mass; break;
-                case ForceMode.VelocityChange: velocity += f; break;
-                case ForceMode.Acceleration: velocity += f * Time.fixedDeltaTime; break;
-                default: velocity += f * Time.fixedDeltaTime / mass; break;
+                case ForceMode.Impulse: added += f / mass; break;
+                case ForceMode.VelocityChange: added += f; break;
+                case ForceMode.Acceleration: added += f * Time.fixedDeltaTime; break;
+                default: added += f * Time.fixedDeltaTime / mass; break;
             }
         }
 
@@ -285,6 +287,8 @@ namespace UnityEngine
             {
                 if (rb.moveTo.HasValue) { rb.transform.position = rb.moveTo.Value; rb.moveTo = null; }
                 if (rb.isKinematic) continue;
+                rb.velocity += rb.added;
+                rb.added = Vector3.zero;
                 if (rb.useGravity) rb.velocity += gravity * dt;
                 rb.transform.position += rb.velocity * dt;
                 RestOnStatic(rb);

@@ -113,8 +113,9 @@ public class TestSceneTests
     public void FirstPrototypeRunsPunchesChasesAndPutsThingsBack()
     {
         var game = Run.Start("proto", out var log);
-        game.Run("wait 5\njc L stick 0 0.4\nwait 20\nshow Player\njc L stick 0 1\nwait 20\nshow Player\njc L stick 0 0\nwait 5\n" +
-            Run.Press("R", "DPAD_RIGHT") + "wait 40\n" + Run.Press("R", "DPAD_DOWN") + "wait 60\n" + Punch("L", "SHOULDER_2") + "wait 50\n");
+        game.Run("wait 5\njc L stick 0 0.4\nwait 20\nshow Player\njc L stick 0 1\nwait 20\nshow Player\njc L stick 0 0\nwait 5\n" + Run.Press("R", "DPAD_RIGHT") + "wait 4\n");
+        Assert.InRange(Game.Find("Player").transform.position.y, 3f, 7f);
+        game.Run("wait 36\n" + Run.Press("R", "DPAD_DOWN") + "wait 60\n" + Punch("L", "SHOULDER_2") + "wait 50\n");
         var output = log.ToString();
         Assert.Contains("ActionNum=1", output.Split('\n').First(l => l.StartsWith("[show] Player")));
         Assert.Contains("ActionNum=2", output.Split('\n').Last(l => l.StartsWith("[show] Player")));
