@@ -35,5 +35,11 @@ public class BattleBGM : MonoBehaviour
         exPlayback.SetNextBlockIndex(1);
     }
 
+    // シーンを抜ける時にBGMを止めてプレイヤーを破棄する
+    private void OnDestroy()
+    {
+        exPlayer.Dispose();
+    }
+
     
 }

@@ -190,7 +190,7 @@ public class CameraController_01 : MonoBehaviour
             targetCameraEndEvent.Invoke();
             isRotateTarget = false;  //遷移完了フラグを返す
             srLocalAngle = screenRoot.transform.eulerAngles;
-            srLocalAngle.x -= 360;
+            if (srLocalAngle.x > 180) srLocalAngle.x -= 360;
         }
     }
 

@@ -116,6 +116,7 @@ public class GrabableObj : MonoBehaviour
             }
             if (collision.gameObject.layer == 28)
             {
+                soundManagar = GameObject.Find("AudioManager").GetComponent<SoundManagar_01>();
                 soundManagar.GetCreatedPfCASource(transform.position, 54).Play();
 
                 Destroy(Instantiate(effectPf_break, transform.position+new Vector3(0,1,0), Quaternion.identity), 1f);

@@ -384,6 +384,7 @@ public class HandController_02 : MonoBehaviour
                 returnTime = pdb.returnTime_none_allPunch;
                 state = State.Back;
                 gameObject.layer = 14;
+                isHitDrillPunch = false;
                 Destroy(handAura);
             });
         }

@@ -27,7 +27,9 @@ public class JoyConReceiveScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        selectObj = eventSystem.currentSelectedGameObject;
+        // 何も選択されていない時は、最後に選択されていたものを使う
+        if (eventSystem.currentSelectedGameObject != null) selectObj = eventSystem.currentSelectedGameObject;
+        if (selectObj == null) return;
         tss = selectObj.GetComponent<TextSetScript>();
         recButton = tss.buttonName;
         bss.JoyconControl(recButton);

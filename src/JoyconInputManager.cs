@@ -306,6 +306,11 @@ public class JoyconInputManager : MonoBehaviour
     //ジョイコンスティックの傾き判定
     public bool InclinationStick(int side, StickDirection dir)
     {
+        if (!isConected)
+        {
+            return false;
+        }
+
         if (!isAcceptStickInclination)
         {
             return false;

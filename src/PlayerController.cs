@@ -610,6 +610,7 @@ public class PlayerController : Character
         moveDirection.y = pdb.blowAwayValue_y;
 
         action = Action.Damaged;
+        fCount = 0;
         gameObject.layer = 21;
         isInvalidDamaged = true;
 
@@ -634,6 +635,7 @@ public class PlayerController : Character
         // Enemyタグに衝突させる
         if (hit.collider.tag == "Enemy") {
             action = Action.KnockBack;
+            fCount = 0;
             Debug.Log("敵に当たった");
             gameObject.layer = 21;
             isInvalidDamaged = true;

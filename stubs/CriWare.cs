@@ -83,5 +83,8 @@ namespace CriWare
             Engine.Log("[sound] " + sheet + " " + cue);
             return new CriAtomExPlayback { sheet = sheet, cue = cue };
         }
+
+        /// <summary>Releases the player, which stops what it plays.</summary>
+        public void Dispose() => Engine.Log("[sound] stop " + (acb?.sheet ?? "(no sheet)") + " " + cue);
     }
 }

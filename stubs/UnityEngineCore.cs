@@ -218,6 +218,7 @@ namespace UnityEngine
             else if (o is Component c)
             {
                 if (c is Behaviour b && b.enabled && b.awoken && c.gameObject.activeInHierarchy) Call(b, "OnDisable");
+                if (c is Behaviour b2 && b2.awoken) Call(b2, "OnDestroy");
                 if (c is MonoBehaviour mb) coroutines.RemoveAll(k => k.owner == mb);
                 c.destroyed = true;
                 if (!(c is Transform)) c.gameObject.components.Remove(c);

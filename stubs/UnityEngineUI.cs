@@ -109,6 +109,9 @@ namespace UnityEngine.EventSystems
 
         void OnEnable() { current = this; }
 
+        // A mouse press that no `click` aims at lands on empty space, which the input module answers by deselecting.
+        void Update() { if (Input.GetMouseButtonDown(0)) SetSelectedGameObject(null); }
+
         void Start()
         {
             if (currentSelectedGameObject == null && firstSelectedGameObject != null) SetSelectedGameObject(firstSelectedGameObject);

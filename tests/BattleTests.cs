@@ -66,6 +66,11 @@ public class BattleTests
         Assert.Contains("rot=(0.00, 6.00, 0.00)", roots[0]);
         Assert.Contains("sprite=ReticleCannotPunch", output.Split('\n').Last(l => l.StartsWith("[show] Reticle")));
         Assert.Matches(@"rot=\(\d+\.\d\d, 0\.00, 0\.00\)", roots[1]);
+
+        // Reset from high in a jump: the camera looks down at the enemy and keeps that pitch.
+        output = Run.Scene("battle", Run.Skip + Run.Press("R", "DPAD_RIGHT") + "wait 20\nkey Q down\nwait 1\nkey Q up\nwait 60\nshow ScreenRoot\n",
+            setup: () => Run.Only(EnemyController.State.Idle));
+        Assert.Matches(@"ScreenRoot .*rot=\([1-9]\.\d\d, 0\.00, 0\.00\)", output);
     }
 
     [Fact]
@@ -199,6 +204,7 @@ public class BattleTests
         Assert.Contains("text=\"5:00.000\"", output);
         Assert.Contains("[show] EnemyHpBar active=False", output);
         Assert.Contains("[scene] loading title", output);
+        Assert.Contains("[sound] stop BGM 1\n", output);
         Assert.Contains("[scene] loading select", output);
         Assert.Matches("BestTime .*text=\"0:0[1-3]\\.\\d\\d\\d\"", output);
     }
@@ -215,6 +221,16 @@ public class BattleTests
         Assert.Contains("[show] LoseUI active=True", output);
         Assert.Contains("[scene] loading title", output);
         Assert.Contains("[scene] loading select", output);
+
+        // A hit that lands late in an avoid, past its short windows, still ends in defeat.
+        output = Run.Scene("battle", Run.Skip + "wait 40\n" + Run.Press("R", "DPAD_DOWN") + "wait 300\n", setup: () =>
+        {
+            Run.Only(EnemyController.State.Punch);
+            Scenes.playerDatabase.maxHp = 50;
+            Scenes.playerDatabase.evadeWindowTime = 0.05f;
+            Scenes.playerDatabase.justEvadeWindowTime = 0.01f;
+        });
+        Assert.Contains("[sound] SFX 36", output);
     }
 
     [Fact]

@@ -55,6 +55,19 @@ public class MenuTests
     static string Move(float x, float y) => $"jc L stick {x} {y}\nwait 1\njc L stick 0 0\nwait 6\n";
 
     [Fact]
+    public void SelectGoesOnAfterAClickOnEmptySpaceAndWithoutJoyCon()
+    {
+        // The click deselects; the stick moves on from the last selection.
+        var output = Run.Scene("select", "wait 2\nmouse 0 down\nwait 1\nmouse 0 up\nwait 2\n" + Move(0, -1) + "show ExplanationText\n");
+        Assert.DoesNotContain("[exception]", output);
+        Assert.Contains("text=\"準備中のステージ\"", output);
+
+        output = Run.Scene("select", "wait 2\nclick Tutorial\nwait 80\n", joycon: false);
+        Assert.DoesNotContain("[exception]", output);
+        Assert.Contains("[scene] loading tutorial", output);
+    }
+
+    [Fact]
     public void SelectOpensAndClosesTheControlsAndTheEnemyCanvasThenLoadsTheTutorial()
     {
         var output = Run.Scene("select", "wait 2\n" + Move(0, -1) + Move(1, 0) + "show ExplanationText\n" + Move(0, -1) + Move(0, -1) +

@@ -56,9 +56,10 @@ namespace SceneSelect
         // Update is called once per frame
         void Update()
         {
-            // An object must be selected every frame. The handlers act on this cached selection,
-            // not on the one current when they run.
-            selectObj = eventSystem.currentSelectedGameObject;
+            // The handlers act on this cached selection, not on the one current when they run.
+            // While nothing is selected, the last selection stays.
+            if (eventSystem.currentSelectedGameObject != null) selectObj = eventSystem.currentSelectedGameObject;
+            if (selectObj == null) return;
 
             selectable = selectObj.GetComponent<Selectable>();
 
@@ -175,6 +176,8 @@ namespace SceneSelect
         // ジョイコン制御を呼び出す関数
         public void JoyconControl(ButtonName buttonName)
         {
+            if (!joycon.isConected) return;
+
             recButton = buttonName;
 
             switch (recButton)
