@@ -13,8 +13,7 @@ namespace Play
             Box<BoxCollider>("Ground", new Vector3(40, 1, 40), pos: new Vector3(0, -0.5f, 0), layer: 15);
             var player = Box<BoxCollider>("Player", new Vector3(1, 2, 1), pos: Vector3.zero, tag: "Player", layer: 17);
             player.GetComponent<BoxCollider>().center = new Vector3(0, 1, 0);
-            // A light body, so that the jump's impulse outlasts the controller's own gravity of 20 a step.
-            player.AddComponent<Rigidbody>().mass = 0.1f;
+            player.AddComponent<Rigidbody>();
             player.AddComponent<Animator>();
             Add<PlayerController_01>(player, "soundManagar", m.sound, "jim", m.input, "maxHp", 1000f);
             player.AddComponent<PlayerAnimationController_01>();

@@ -92,10 +92,7 @@ public class HandController : JoyconInput
             }
         }
 
-        if (gameSetter.controlMode == GameSetter.ControlMode.Gyro)
-        {
-            cameraController = Camera.main.GetComponent<CameraController>();
-        }
+        cameraController = Camera.main.GetComponent<CameraController>();
 
         action = Action.None;
         handPos = handPos_Normal.transform;
@@ -120,10 +117,7 @@ public class HandController : JoyconInput
 
         isADS = playerController.GetIsADS();
 
-        if (gameSetter.controlMode == GameSetter.ControlMode.Gyro)
-        {
-            isTargetCamera = cameraController.GetIsTargetCamera();
-        }
+        isTargetCamera = cameraController.GetIsTargetCamera();
 
         // punchPos is sampled only while aiming. Once Punch starts, it stays fixed and the hand
         // homes on that point. In shake mode it is frozen at the shake; otherwise it is frozen
@@ -471,6 +465,7 @@ public class HandController : JoyconInput
             // the reset.
             enemyShell.GetComponent<EnemyShell>().StartCoroutine("ResetPos", 0f);
             ReturnPos();
+            gameObject.layer = 14;
         }
     }
 
@@ -565,6 +560,7 @@ public class HandController : JoyconInput
                 action = Action.Back;
                 // The struck shell resets after a 5 s delay, while a thrown one resets at once.
                 collision.gameObject.GetComponent<EnemyShell>().StartCoroutine("ResetPos", 5f);
+                punchSound_wind.Stop();
             }
             if (collision.gameObject.CompareTag("Enemy"))
             {

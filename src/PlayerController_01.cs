@@ -108,7 +108,7 @@ public class PlayerController_01 : Character
                 }
             }
         }
-        moveVelocity = moveForwardXZ * speed + new Vector3(0,rb.velocity.y - gravity,0);
+        moveVelocity = moveForwardXZ * speed + new Vector3(0,rb.velocity.y - gravity * Time.deltaTime,0);
         StateMGR();
         rb.velocity = moveVelocity;
     }
@@ -116,7 +116,7 @@ public class PlayerController_01 : Character
     //入力処理
     private void PlayerInput()
     {
-        if(!canTransition)
+        if(!canTransition || state == State.KnockBack || state == State.Damaged)
         {
             return;
         }
@@ -223,6 +223,7 @@ public class PlayerController_01 : Character
         if (sCount > 0.5f && IsGrounded())
         {
             canTransition = true;
+            state = State.None;
             soundManagar.GetCreatedPfCASource(transform.position, 7, true).Play();
         }
     }
@@ -234,7 +235,7 @@ public class PlayerController_01 : Character
             canTransition = false;
             soundManagar.GetCreatedPfCASource(transform.position, 8, true).Play();
             gameObject.layer = 21;
-            moveVelocity.z = 100;
+            moveVelocity = transform.forward * 100 + new Vector3(0, moveVelocity.y, 0);
         }
         sCount += Time.deltaTime;
         if (sCount > evadeWindow)
@@ -279,6 +280,7 @@ public class PlayerController_01 : Character
         {
             moveDirection = Vector3.zero;
         }
+        moveVelocity = new Vector3(moveDirection.x, moveVelocity.y, moveDirection.z);
 
 
         if (count > 1.133)//アニメーションの長さ    
@@ -296,12 +298,13 @@ public class PlayerController_01 : Character
     {
         if (fCount == 0)
         {
+            moveVelocity.y = moveDirection.y;
             fCount++;
         }
 
         count += Time.deltaTime;
         //攻撃に当たった時の移動処理
-        if (count > 0.2 && controller.isGrounded)
+        if (count > 0.2 && IsGrounded())
         {
             moveDirection = Vector3.zero;
             if (myHp <= 0 && count > 1.8f)
@@ -309,6 +312,7 @@ public class PlayerController_01 : Character
                 eventMGR.Lose();
             }
         }
+        moveVelocity = new Vector3(moveDirection.x, moveVelocity.y, moveDirection.z);
 
         if (count > 3.567)//アニメーションの長さ    
         {

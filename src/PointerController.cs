@@ -129,7 +129,7 @@ public class PointerController : JoyconInput
             punchPos = hit.point;
         }
         else {
-            punchPos = ray.direction * punchDist;
+            punchPos = ray.origin + ray.direction * punchDist;
         }
         cube.SetActive(true);
         cube.transform.position = punchPos;

@@ -88,6 +88,11 @@ public class TestSceneTests
         var target = output.Split('\n').Where(l => l.StartsWith("[show] TargetEnemy")).ToArray();
         Assert.Contains("color=RGBA(1.000, 0.000, 0.000, 1.000)", target[0]);
         Assert.Contains("color=RGBA(0.000, 1.000, 0.000, 1.000)", target[1]);
+
+        // Aimed at the sky, the punch point lies on the camera's ray, punchDist from the camera.
+        Run.Scene("pointer", "wait 2\njc L gyro 0 0.4 -0.6\nwait 20\njc L gyro 0 0 0\njc L SHOULDER_2 down\nwait 2\n");
+        float dist = Vector3.Distance(Game.Find("PunchCube_L").transform.position, Game.Find("Main Camera").transform.position);
+        Assert.Equal(Game.Find("Pointer_L").GetComponent<PointerController>().punchDist, dist, 3);
     }
 
     [Fact]
@@ -113,9 +118,15 @@ public class TestSceneTests
     public void FirstPrototypeRunsPunchesChasesAndPutsThingsBack()
     {
         var game = Run.Start("proto", out var log);
-        game.Run("wait 5\njc L stick 0 0.4\nwait 20\nshow Player\njc L stick 0 1\nwait 20\nshow Player\njc L stick 0 0\nwait 5\n" + Run.Press("R", "DPAD_RIGHT") + "wait 4\n");
-        Assert.InRange(Game.Find("Player").transform.position.y, 3f, 7f);
-        game.Run("wait 36\n" + Run.Press("R", "DPAD_DOWN") + "wait 60\n" + Punch("L", "SHOULDER_2") + "wait 50\n");
+        game.Run("wait 5\njc L stick 0 0.4\nwait 20\nshow Player\njc L stick 0 1\nwait 20\nshow Player\njc L stick 0 0\nwait 5\n" + Run.Press("R", "DPAD_RIGHT") + "wait 18\n");
+        Assert.InRange(Game.Find("Player").transform.position.y, 2f, 2.5f);
+        // A step to the right turns the player, and the dodge goes that way.
+        game.Run("wait 22\njc L stick 1 0\nwait 2\njc L stick 0 0\nwait 2\n");
+        var before = Game.Find("Player").transform.position;
+        game.Run(Run.Press("R", "DPAD_DOWN") + "wait 2\n");
+        var dodge = Game.Find("Player").transform.position - before;
+        Assert.True(dodge.x > 1.5f && Mathf.Abs(dodge.z) < 0.1f, dodge.ToString());
+        game.Run("wait 58\n" + Punch("L", "SHOULDER_2") + "wait 50\n");
         var output = log.ToString();
         Assert.Contains("ActionNum=1", output.Split('\n').First(l => l.StartsWith("[show] Player")));
         Assert.Contains("ActionNum=2", output.Split('\n').Last(l => l.StartsWith("[show] Player")));
@@ -130,7 +141,7 @@ public class TestSceneTests
         Assert.Contains("Attack=trigger", log.ToString());
         Assert.Equal(0f, Game.Find("NavEnemy").GetComponent<UnityEngine.AI.NavMeshAgent>().speed);
 
-        game.Run("jc L stick 0 1\nwait 70\njc L stick 0 0\nwait 5\n");
+        game.Run("jc L stick 0 1\nwait 70\njc L stick 0 0\nwait 80\n");
         Assert.InRange(Game.Find("Player").transform.position.z, -1f, 5f);
         Assert.Equal(0f, Game.Find("UnityChan").transform.position.y, 2);
         game.Run("key R down\nwait 1\nkey R up\n");
