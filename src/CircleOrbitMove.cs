@@ -95,6 +95,11 @@ public class CircleOrbitMove : MonoBehaviour
 			inputVertical = Input.GetAxis("Vertical");
 		}
 
+		if(joyconMode && m_joyconR.GetButtonDown(Joycon.Button.DPAD_UP))
+		{
+			ChangeADSmode();
+		}
+
 		// ADS中は移動速度を制限する
 		deceleration = (isADS) ? 0.4f : 1.0f;
     }
@@ -159,11 +164,6 @@ public class CircleOrbitMove : MonoBehaviour
 		// Playerを移動
 		controller.Move(moveDirection * Time.deltaTime);
 
-		if(joyconMode && m_joyconR.GetButtonDown(Joycon.Button.DPAD_UP))
-		{
-			ChangeADSmode();
-		}
-
 		if(Input.GetMouseButton(0)||isADS)
 		{
 			followCamera.enabled = false;
@@ -183,7 +183,7 @@ public class CircleOrbitMove : MonoBehaviour
 	/// <param name="jc">modeを格納するbool変数</param>
 	bool CheckMode(List<Joycon> joycons, bool jc)
 	{
-		if(joycons == null || joycons.Count <= 0)
+		if(joycons == null || joycons.Count < 2)
 		{
 			jc = false;
 		}

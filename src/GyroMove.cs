@@ -46,8 +46,8 @@ public class GyroMove : MonoBehaviour
 
 	void Update()
 	{
-		// どちらかが接続していると実行
-		if(m_joycons == null || m_joycons.Count <= 0)
+		// 右のジョイコンが接続していると実行
+		if(m_joycons == null || m_joycons.Count <= 0 || m_joyconR == null)
 		{
 			return;
 		}
@@ -70,7 +70,7 @@ public class GyroMove : MonoBehaviour
 
 		Vector3 moveDirection = Vector3.zero;
 		// ジャイロを回すとPlayer移動
-		if (Mathf.Abs(changeGyro.x) > 0.3f || Mathf.Abs(changeGyro.y) > 0.3f) 
+		if (Mathf.Abs(changeGyro.x) > 0.3f || Mathf.Abs(changeGyro.z) > 0.3f) 
 		{
 			moveDirection = forward * changeGyro.x + Camera.main.transform.right * -changeGyro.z;
 

@@ -53,8 +53,8 @@ public class HandController_Gyro : MonoBehaviour
 
 	void Update()
 	{
-		// どちらかが接続していると実行
-		if(m_joycons == null || m_joycons.Count <= 0)
+		// この手のジョイコンが接続していると実行
+		if(m_joycons == null || m_joycons.Count <= 0 || (isLeft ? m_joyconL : m_joyconR) == null)
 		{
 			return;
 		}
@@ -84,7 +84,7 @@ public class HandController_Gyro : MonoBehaviour
 		gyroY += gyro.y;
 		gyroZ += gyro.z;
 
-		if((m_joyconR.GetButton(Joycon.Button.SHOULDER_2)&&accel.magnitude > 2.0f)&&!isPunching)
+		if((m_joyconR != null && m_joyconR.GetButton(Joycon.Button.SHOULDER_2)&&accel.magnitude > 2.0f)&&!isPunching)
 		{
 			if(controlType == 0.0f)
 			{

@@ -55,15 +55,15 @@ public class JoyConParameter : MonoBehaviour
 		// 振動テスト
         if (Input.GetKeyDown(KeyCode.Z))
         {
-			m_joyconL.SetRumble(160, 320, 0.6f, 200);
+			m_joyconL?.SetRumble(160, 320, 0.6f, 200);
         }
         if (Input.GetKeyDown(KeyCode.X))
         {
-			m_joyconR.SetRumble(160, 320, 0.6f, 200);
+			m_joyconR?.SetRumble(160, 320, 0.6f, 200);
         }
 
 		// インスペクターからチューニング
-		if(m_joyconL.GetButtonDown(Joycon.Button.DPAD_RIGHT))
+		if(m_joyconL != null && m_joyconL.GetButtonDown(Joycon.Button.DPAD_RIGHT))
 		{
 			m_joyconL.SetRumble(a, b, strongShake, time);
 		}

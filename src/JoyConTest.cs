@@ -41,8 +41,8 @@ public class JoyConTest : MonoBehaviour
 
 	void Update()
 	{
-		// どちらかが接続していると実行
-		if(joycons == null || joycons.Count <= 0)
+		// 選んだ側のジョイコンが接続していると実行
+		if(joycons == null || joycons.Count <= 0 || joycon == null)
 		{
 			return;
 		}
@@ -69,8 +69,8 @@ public class JoyConTest : MonoBehaviour
 
 	void OnGUI()
 	{
-		// 接続していなければ実行しない
-		if(joycons == null || joycons.Count <= 0)
+		// 選んだ側が接続していなければ実行しない
+		if(joycons == null || joycons.Count <= 0 || joycon == null)
 		{
 			return;
 		}

@@ -47,6 +47,9 @@ public class JoyconControl : JoyconInput
 
     void Update()
     {
+        // 使うジョイコンが接続されていなければ何もしない
+        if (m_joyconR == null || (isLeft && m_joyconL == null)) return;
+
         MoveTransform();
 
         if (state == State.Start)

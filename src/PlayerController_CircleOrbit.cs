@@ -29,6 +29,7 @@ public class PlayerController_CircleOrbit : MonoBehaviour
 	Joycon.Button? m_pressedButtonL;
 	Joycon.Button? m_pressedButtonR;
 	bool isConnect;
+	bool isJumpPressed;
 
 	void Start()
 	{
@@ -62,6 +63,12 @@ public class PlayerController_CircleOrbit : MonoBehaviour
 			isADS = !isADS;
 			speed = isADS ? walkSpeed : runSpeed;
 			Debug.Log("Xボタンが押されました");
+		}
+
+		// ジャンプの入力は次の物理更新まで残す
+		if(m_joyconR.GetButtonDown(Joycon.Button.DPAD_DOWN))
+		{
+			isJumpPressed = true;
 		}
 	}
 
@@ -100,7 +107,7 @@ public class PlayerController_CircleOrbit : MonoBehaviour
 			}			
 			
 			//ジャンプの処理を記述
-			if (m_joyconR.GetButtonDown(Joycon.Button.DPAD_DOWN))
+			if (isJumpPressed)
 			{
 				
 				moveDirection.y = jumpSpeed;
@@ -128,6 +135,7 @@ public class PlayerController_CircleOrbit : MonoBehaviour
 		{
 			moveDirection.y = 0;
 		}
+		isJumpPressed = false;
 	}
 
 	//　JoyCon判別に関する関数をまとめる
@@ -152,8 +160,8 @@ public class PlayerController_CircleOrbit : MonoBehaviour
 
 	public void ConnectCheck()
 	{
-		// 接続状態を確認
-		isConnect = (m_joycons == null || m_joycons.Count <= 0) ? false : true;
+		// 接続状態を確認（左右両方が要る）
+		isConnect = (m_joycons == null || m_joycons.Count < 2) ? false : true;
 	}
 
 	public void InstanceJCMGR()

@@ -20,6 +20,7 @@ public class TestSceneTests
 
         output = Run.Scene("joycon", "wait 1\ngui\n", joycon: false);
         Assert.Contains("[gui] Joy-Con が接続されていません", output);
+        Assert.DoesNotContain("[exception]", output);
     }
 
     [Fact]
@@ -53,6 +54,10 @@ public class TestSceneTests
         Assert.Matches(@"pos=\(40\.00, 1\.\d\d, [12]\.\d\d\)", hand[0]);
         Assert.Contains("pos=(40.00, 2.00, 0.00)", hand[1]);
         Assert.Contains("[show] ADS Camera active=True pos=(0.00, 2.00, -5.00) rot=(340.00, 0.00, 0.00)", output);
+
+        // A turn about the gyro's x axis alone walks sideways.
+        output = Run.Scene("motion", "jc R gyro -2 0 0\nwait 10\njc R gyro 0 0 0\nwait 1\nshow GyroWalker\n");
+        Assert.Contains("[show] GyroWalker active=True pos=(-21.20, 0.08, 0.00)", output);
     }
 
     static string Point(string side, float z) => $"jc {side} gyro 0 0 {z.ToString(System.Globalization.CultureInfo.InvariantCulture)}\nwait 20\njc {side} gyro 0 0 0\n";
