@@ -395,14 +395,12 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
 
-        // The entry distance of a ray into a box; a ray starting inside does not hit it, one starting on its
-        // surface (within a rounding error, as a body resting on it does) hits it at once.
+        // The entry distance of a ray into a box; a ray starting inside does not hit it (its entry lies behind it),
+        // one starting on its surface (within a rounding error, as a body resting on it does) hits it at once.
         static bool RayBox(Ray r, Bounds b, out float t)
         {
             t = 0;
             const float e = 1e-4f;
-            Vector3 o0 = r.origin;
-            if (o0.x > b.min.x + e && o0.x < b.max.x - e && o0.y > b.min.y + e && o0.y < b.max.y - e && o0.z > b.min.z + e && o0.z < b.max.z - e) return false;
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
@@ -413,8 +411,8 @@ namespace UnityEngine
                 tmax = Math.Min(tmax, Math.Max(t1, t2));
             }
             if (tmax < Math.Max(tmin, 0)) return false;
-            t = tmin > -e ? Math.Max(tmin, 0) : tmin;
-            return t >= 0;
+            t = Math.Max(tmin, 0);
+            return tmin > -e;
         }
     }
 
