@@ -159,7 +159,7 @@ public class JoyconControl : JoyconInput
             //横回転を始めた
             case 0:
                 if (rotate.magnitude > distStabilization &&
-                    rotate.x < 0 && rotate.y > 0)
+                    tmpVec.x < 0 && tmpVec.y > 0)
                 {
                     x = debugGyro.x;
                     y = debugGyro.y;

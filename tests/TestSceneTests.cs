@@ -27,7 +27,7 @@ public class TestSceneTests
     public void GyroPointerPressesTheButtonAndCountsCircles()
     {
         var output = Run.Scene("joycon", "jc R gyro 0 0.1 0.3\nwait 20\njc R gyro 0 0 0\nwait 1\nshow Pointer\n" + Run.Press("R", "DPAD_RIGHT") +
-            "wait 1\njc R gyro -1 4 1\nwait 2\njc R gyro 0 -4 1\nwait 1\njc R gyro 0 -4 -1\nwait 1\njc R gyro 0 0 0\nwait 1\nshow CountText\n" +
+            "wait 1\njc R gyro 0 4 -1\nwait 1\njc R gyro 0 4 1\nwait 1\njc R gyro 0 -4 1\nwait 1\njc R gyro 0 -4 -1\nwait 1\njc R gyro 0 0 0\nwait 1\nshow CountText\n" +
             Run.Press("R", "DPAD_LEFT") + "wait 1\nshow Pointer\n");
         Assert.Contains("[show] Pointer active=True pos=(300.00, 100.00, 0.00)", output);
         Assert.Contains("text=\"count: 1\"", output);
