@@ -52,6 +52,18 @@ public class JoyConParameter : MonoBehaviour
 			return;
 		}
 
+		foreach (var button in m_buttons)
+		{
+			if (m_joyconL != null && m_joyconL.GetButton(button))
+			{
+				m_pressedButtonL = button;
+			}
+			if (m_joyconR != null && m_joyconR.GetButton(button))
+			{
+				m_pressedButtonR = button;
+			}
+		}
+
 		// 振動テスト
         if (Input.GetKeyDown(KeyCode.Z))
         {

@@ -11,10 +11,11 @@ public class TestSceneTests
     [Fact]
     public void JoyconMonitorTurnsWithTheGyroShowsTheLabelsAndRumbles()
     {
-        var output = Run.Scene("joycon", "jc R gyro 0 0.1 0.3\nwait 20\njc R gyro 0 0 0\nwait 1\nshow JoyconPivot\ngui\n" +
+        var output = Run.Scene("joycon", "jc R gyro 0 0.1 0.3\nwait 20\njc R gyro 0 0 0\njc L DPAD_UP down\nwait 1\nshow JoyconPivot\ngui\njc L DPAD_UP up\n" +
             "key Z down\nwait 1\nkey Z up\nkey X down\nwait 1\nkey X up\n" + Run.Press("R", "DPAD_DOWN") + "show JoyconPivot\n");
         Assert.Contains("[show] JoyconPivot active=True pos=(0.00, 0.00, 0.00) rot=(359.00, 3.00, 0.00)", output);
         Assert.Contains("ジャイロ：(0.00, 0.00, 0.00) | 加速度：(0.00, 0.00, 0.00) | 傾き：(0.", output);
+        Assert.Contains("Z キー：振動 | 押されているボタン：DPAD_UP |", output);
         Assert.Contains("[rumble] L 160 320 0.6 200\n[rumble] R 160 320 0.6 200", output);
         Assert.Contains("[show] JoyconPivot active=True pos=(0.00, 0.00, 0.00) rot=(0.00, 0.00, 0.00)", output);
 
