@@ -3,7 +3,6 @@ using UnityEngine.Events;
 
 public class PlayerController : Character
 {
-    //プ変後
     public PlayerDatabase pdb;
     public HandController_02[] handControllers;
     public bool canJustAvoidance;
@@ -42,7 +41,6 @@ public class PlayerController : Character
 
     public CameraController_01 cameraController;
 
-    //プ変後終
 
     public Action action { get; set; }
     public StickDirection stickDirection { get; private set; }
@@ -61,7 +59,6 @@ public class PlayerController : Character
     public float landPos_y;
     public CharacterController controller { get; set; }
 
-    //プ変後後
     private Collision enemyCollision;
     private bool isInvalidDamaged;
     private bool isOnCountInvalid;
@@ -92,7 +89,6 @@ public class PlayerController : Character
     public AnimationCurve avoidSpeedCurve;
     private float avoidYPos;
 
-    //プ変後終
 
     public enum Action
     {
@@ -117,13 +113,11 @@ public class PlayerController : Character
     private Vector3 avoidMoveDirection;
 
 
-    //プ変後
     private void Awake()
     {
         myHp = pdb.maxHp;
     }
 
-    //プ変後後
 
     private void Start()
     {
@@ -147,29 +141,22 @@ public class PlayerController : Character
         PlayerInput();
     }
 
-    //プ変後
     private float curveRate;
     private int cCount;
     public UnityEvent avoidEndEvent;
-    //プ変後後
 
     private void FixedUpdate()
     {
 
         // ダメージ処理
-        //プ変後
         if (isInvalidDamaged) { // プレイヤーの場合
-                                //プ変後後
 
             if (isOnCountInvalid) {
                 invalidCount += Time.deltaTime;
 
-                //プ変後
                 ChangeMaterialAlpha();
-                //プ変後後
             }
 
-            //プ変後
             if (invalidCount > pdb.invalidTime) {
                 isInvalidDamaged = false;
                 isOnCountInvalid = false;
@@ -181,7 +168,6 @@ public class PlayerController : Character
                     childrenRenderer[i].enabled = true;
                 }
             }
-            //プ変後後
         }
 
         UpdateParam();
@@ -189,12 +175,10 @@ public class PlayerController : Character
 
         moveDirection.y -= pdb.gravityValue * Time.deltaTime;
 
-        //プ変後
         if (action == Action.Avoidance || action == Action.JustAvoidance) {
             controller.Move(transform.forward * accel * Time.deltaTime);
         }
 
-        //プ変後後
         else {
             controller.Move(moveDirection * Time.deltaTime);
         }
@@ -263,11 +247,9 @@ public class PlayerController : Character
             case Action.KnockBack:
                 KnockBack();
                 break;
-            //プ変後
             case Action.Damaged:
                 Damaged();
                 break;
-            //プ変後後
 
             case Action.Avoidance:
                 Avoidance();
@@ -359,7 +341,6 @@ public class PlayerController : Character
         moveDirection.y = pdb.jumpValue;
     }
 
-    //プ変後
     /// <summary>
     /// 回避（ハエたたき一直線回避用）
     /// </summary>
@@ -567,7 +548,6 @@ public class PlayerController : Character
             fCount = 0;
         }
     }
-    //プ変後後終
 
     private void RotateDirection()
     {
@@ -642,9 +622,7 @@ public class PlayerController : Character
         }
     }
 
-    //プ変後終
 
-    //プ変後
     /// <summary>無敵状態のアルファ点滅</summary>
     private void ChangeMaterialAlpha()
     {
@@ -659,7 +637,6 @@ public class PlayerController : Character
             }
         }
     }
-    //プ変後終
 
     // 毎フレームの回避時の速度
     private float accel = 1;
