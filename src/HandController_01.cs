@@ -69,8 +69,8 @@ public class HandController_01 : MonoBehaviour
         if (states[i] == State.Idle)
         {
             //パンチするボタンが押されたら状態遷移
-            if (jim.ButtonPressedConfig((JoyconInputManager.ButtonOutput)(JoyconInputManager.ButtonOutput.Punch_L + i), JoyconInputManager.Type.Stay)
-                || jim.ButtonPressedConfig((JoyconInputManager.ButtonOutput)(JoyconInputManager.ButtonOutput.GripPunch_L + i), JoyconInputManager.Type.Stay))
+            if (jim.ButtonPressedConfig(JoyconInputManager.ButtonOutput.Punch_L + i, JoyconInputManager.Type.Stay)
+                || jim.ButtonPressedConfig(JoyconInputManager.ButtonOutput.GripPunch_L + i, JoyconInputManager.Type.Stay))
             {
                 states[i] = State.StandByPunch;
             }
@@ -78,7 +78,7 @@ public class HandController_01 : MonoBehaviour
         //パンチ構え中の動作切り替え
         if (states[i] == State.StandByPunch)
         {
-            if (jim.IsShaked(i, 2) && (jim.ButtonPressedConfig((JoyconInputManager.ButtonOutput)(JoyconInputManager.ButtonOutput.Punch_L + i), JoyconInputManager.Type.Stay)))
+            if (jim.IsShaked(i, 2) && (jim.ButtonPressedConfig(JoyconInputManager.ButtonOutput.Punch_L + i, JoyconInputManager.Type.Stay)))
             {
 
                 states[i] = State.Punch;
@@ -88,7 +88,7 @@ public class HandController_01 : MonoBehaviour
 
                 hugeHands[i].layer = 23;    //此処でパンチに入る瞬間にジャストガードできるようにしている
             }
-            if (jim.IsShaked(i, 2) && (jim.ButtonPressedConfig((JoyconInputManager.ButtonOutput)(JoyconInputManager.ButtonOutput.GripPunch_L + i), JoyconInputManager.Type.Stay)))
+            if (jim.IsShaked(i, 2) && (jim.ButtonPressedConfig(JoyconInputManager.ButtonOutput.GripPunch_L + i, JoyconInputManager.Type.Stay)))
             {
 
                 states[i] = State.GripPunch;
@@ -99,8 +99,8 @@ public class HandController_01 : MonoBehaviour
 
                 hugeHands[i].layer = 23;    //此処でパンチに入る瞬間にジャストガードできるようにしている
             }
-            if (!jim.ButtonPressedConfig((JoyconInputManager.ButtonOutput)(JoyconInputManager.ButtonOutput.Punch_L + i), JoyconInputManager.Type.Stay)
-                && !jim.ButtonPressedConfig((JoyconInputManager.ButtonOutput)(JoyconInputManager.ButtonOutput.GripPunch_L + i), JoyconInputManager.Type.Stay))
+            if (!jim.ButtonPressedConfig(JoyconInputManager.ButtonOutput.Punch_L + i, JoyconInputManager.Type.Stay)
+                && !jim.ButtonPressedConfig(JoyconInputManager.ButtonOutput.GripPunch_L + i, JoyconInputManager.Type.Stay))
             {
                 states[i] = State.Idle;
                 sCounts[i] = 0;
@@ -109,7 +109,7 @@ public class HandController_01 : MonoBehaviour
         //投げ構え中の動作切り替え
         if (states[i] == State.StandByThrow)
         {
-            if (jim.ButtonPressedConfig((JoyconInputManager.ButtonOutput)(JoyconInputManager.ButtonOutput.GripPunch_L + i), JoyconInputManager.Type.Stay)&&jim.IsShaked(i, 2))
+            if (jim.ButtonPressedConfig(JoyconInputManager.ButtonOutput.GripPunch_L + i, JoyconInputManager.Type.Stay)&&jim.IsShaked(i, 2))
             {
                 states[i] = State.Throw;
             }

@@ -64,7 +64,7 @@ public class SoundManager : MonoBehaviour
         audioSourcePf.source.cueSheet = cueSheets[(int)soundType].name ;
 
         // num indexes the cue list of the chosen sheet; a value outside it throws.
-        audioSourcePf.source.cueName = (int)soundType == 0 ? cueBGMInfoList[num].name : cueSFXInfoList[num].name ;
+        audioSourcePf.source.cueName = soundType == SoundType.BGM ? cueBGMInfoList[num].name : cueSFXInfoList[num].name ;
 
         // The instance is destroyed after 5 seconds whatever the cue length.
         Destroy(aSource, 5f);
