@@ -239,9 +239,9 @@ public class JoyconInputManager : MonoBehaviour
     void CountShakeCT(int side)
     {
         // The cooldown counts unscaled time, so it still runs while time is paused. Input returns
-        // after more than 0.1 s.
+        // after more than shakeInterval seconds.
         shakeCoolTime[side] += (enblAccInput[side]) ? 0 : Time.unscaledDeltaTime;
-        if (shakeCoolTime[side] > 0.1f)
+        if (shakeCoolTime[side] > shakeInterval)
         {
             enblAccInput[side] = true;
             shakeCoolTime[side] = 0f;

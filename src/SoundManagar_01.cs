@@ -29,10 +29,10 @@ public class SoundManagar_01 : MonoBehaviour
             cueSheets = atom.cueSheets;
         }
         if (cueBGMInfoList == null) {
-            cueBGMInfoList = cueSheets[0].acb.GetCueInfoList();
+            cueBGMInfoList = cueSheets[(int)SoundType.BGM].acb.GetCueInfoList();
         }
         if (cueSFXInfoList == null) {
-            cueSFXInfoList = cueSheets[1].acb.GetCueInfoList();
+            cueSFXInfoList = cueSheets[(int)SoundType.SFX].acb.GetCueInfoList();
         }
     }
     void Update()

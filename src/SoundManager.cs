@@ -31,12 +31,12 @@ public class SoundManager : MonoBehaviour
 
         if(cueBGMInfoList == null )
         {
-            cueBGMInfoList = cueSheets[0].acb.GetCueInfoList();
+            cueBGMInfoList = cueSheets[(int)SoundType.BGM].acb.GetCueInfoList();
         }
 
         if(cueSFXInfoList == null )
         {
-            cueSFXInfoList = cueSheets[1].acb.GetCueInfoList();
+            cueSFXInfoList = cueSheets[(int)SoundType.SFX].acb.GetCueInfoList();
         }
     }
 
