@@ -198,11 +198,10 @@ public class CameraController_01 : MonoBehaviour
     private void GenerateRayfromCamera()
     {
         //画面の中心点から、画面の外側に向かって伸びるレイを変える
-        var screenCenterPos = mainCamera.ViewportPointToRay(new Vector3(0.5f, 0.5f));
-        Ray assistRay = mainCamera.ViewportPointToRay(new Vector3(0.5f, 0.5f));
+        Ray centerRay = mainCamera.ViewportPointToRay(new Vector3(0.5f, 0.5f));
 
         RaycastHit hit;
-        if (Physics.Raycast(screenCenterPos, out hit, punchRange, layerMask))
+        if (Physics.Raycast(centerRay, out hit, punchRange, layerMask))
         {
             rayEndPos = hit.point;
 
@@ -220,7 +219,7 @@ public class CameraController_01 : MonoBehaviour
 
         //アシスト動作中は操作感度を落とす処理
         //エイムアシスト中かどうかをSaveDataに入っている係数からエイムアシスト用の感度用の係数に変える
-        bool assistHit = Physics.Raycast(assistRay, out hit, punchRange, aimAssistLayerMask);
+        bool assistHit = Physics.Raycast(centerRay, out hit, punchRange, aimAssistLayerMask);
         if (assistHit)
         {
             reduceSensitivityValue = 1 - PlayerSaveData.strength_assist;

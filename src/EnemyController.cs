@@ -458,8 +458,7 @@ public class EnemyController : Character
             for (int i = 0; i < 5; i++)
             {
                 var newRockPf = Instantiate(rockPf, transform.TransformPoint(new Vector3(-10 + 5 * i, -2f, 17f) + rootTfGO.transform.localPosition), Quaternion.identity);
-                WaitForSeconds _sec = new WaitForSeconds(0.8f + paramDatabase.intervalTime_throwRock * i);
-                newRockPf.GetComponent<ThrowRockScript>().ThrowRock(_sec, paramDatabase.arrivalTime_throwRock, 0.5f, 20f);
+                newRockPf.GetComponent<ThrowRockScript>().ThrowRock(new WaitForSeconds(0.8f + paramDatabase.intervalTime_throwRock * i), paramDatabase.arrivalTime_throwRock, 0.5f, 20f);
             }
         }
 

@@ -181,14 +181,7 @@ public class HandController : JoyconInput
         {
             if (action == Action.StandByPunch)
             {
-                CriAtomSource smgr =
-                soundManagar.GetCreatedPfCASourceWithParent
-                (
-                    this.transform.position,
-                    this.gameObject,
-                    9,
-                    true);
-                smgr.Play();
+                soundManagar.GetCreatedPfCASourceWithParent(this.transform.position, this.gameObject, 9, true).Play();
 
                 fCount++;
             }
@@ -363,24 +356,15 @@ public class HandController : JoyconInput
         //初回のみの処理
         if (fCount == 0)
         {
-            {
-                CriAtomSource smgr =
-                soundManagar.GetCreatedPfCASourceWithParent
-                (
-                    this.transform.position,
-                    this.gameObject,
-                    10,
-                    true);
-                smgr.Play();
+            soundManagar.GetCreatedPfCASourceWithParent(this.transform.position, this.gameObject, 10, true).Play();
 
-                punchSound_wind =
-                soundManagar.GetCreatedPfCASourceWithParent(
-                    this.transform.position,
-                    this.gameObject,
-                    21,
-                    false);
-                punchSound_wind.Play();
-            }
+            punchSound_wind =
+            soundManagar.GetCreatedPfCASourceWithParent(
+                this.transform.position,
+                this.gameObject,
+                21,
+                false);
+            punchSound_wind.Play();
             fCount++;
         }
         RotatePointerPos();
@@ -403,16 +387,7 @@ public class HandController : JoyconInput
         //初回のみの処理
         if (fCount == 0)
         {
-            {
-                CriAtomSource smgr =
-                    soundManagar.GetCreatedPfCASourceWithParent
-                    (
-                        this.transform.position,
-                        this.gameObject,
-                        10,
-                        true);
-                smgr.Play();
-            }
+            soundManagar.GetCreatedPfCASourceWithParent(this.transform.position, this.gameObject, 10, true).Play();
             fCount++;
         }
         RotatePointerPos();
@@ -566,16 +541,7 @@ public class HandController : JoyconInput
             {
                 Debug.Log("あたってんで");
                 fCount = 0;
-                {
-                    CriAtomSource smgr =
-                    soundManagar.GetCreatedPfCASource
-                    (
-                        collision.contacts[0].point,
-                        12,
-                        true
-                    );
-                    smgr.Play();
-                }
+                soundManagar.GetCreatedPfCASource(collision.contacts[0].point, 12, true).Play();
                 period = returnTime;
                 count = 0;
                 rb.velocity = Vector3.zero;

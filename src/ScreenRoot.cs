@@ -23,9 +23,8 @@ public class ScreenRoot : MonoBehaviour
     void FixedUpdate()
     {
 
-        bool isTarcet = cameraController.GetIsTargetCamera();
         eulerAngleX_stick = cameraController.GetEulerAngleX();
-        if (isTarcet)
+        if (cameraController.GetIsTargetCamera())
         {
             LookAtPos();
         }
@@ -34,8 +33,7 @@ public class ScreenRoot : MonoBehaviour
 
     void updatePostion()
     {
-        Vector3 tempPos = player.transform.position;
-        transform.position = tempPos;
+        transform.position = player.transform.position;
     }
 
     void LookAtPos()

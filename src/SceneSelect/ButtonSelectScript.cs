@@ -62,8 +62,6 @@ namespace SceneSelect
             if (selectObj == null) return;
 
             selectable = selectObj.GetComponent<Selectable>();
-
-            var isConected = joycon.isConected;
         }
 
         // ジョイコン処理の連続起因を遅延させる関数
@@ -83,21 +81,15 @@ namespace SceneSelect
             // one step. The selection must have a neighbour set in the pushed direction.
             if (joycon.InclinationStick(0, JoyconInputManager.StickDirection.Up) && !interval)
             {
-                for (int i = 0; i < 1; i++)
-                {
-                    // Sound cue 1 plays for every move; cue 0 plays for confirm and cancel.
-                    soundManagar.GetCreatedPfCASource(Vector3.zero, 1, true).Play();
-                }
+                // Sound cue 1 plays for every move; cue 0 plays for confirm and cancel.
+                soundManagar.GetCreatedPfCASource(Vector3.zero, 1, true).Play();
                 EventSystem.current.SetSelectedGameObject(selectable.navigation.selectOnUp.gameObject);
                 interval = true;
                 Invoke("SelectMethod", seconds);
             }
             else if (joycon.InclinationStick(0, JoyconInputManager.StickDirection.Down) && !interval)
             {
-                for (int i = 0; i < 1; i++)
-                {
-                    soundManagar.GetCreatedPfCASource(Vector3.zero, 1, true).Play();
-                }
+                soundManagar.GetCreatedPfCASource(Vector3.zero, 1, true).Play();
                 EventSystem.current.SetSelectedGameObject(selectable.navigation.selectOnDown.gameObject);
                 interval = true;
                 Invoke("SelectMethod", seconds);
@@ -108,20 +100,14 @@ namespace SceneSelect
         {
             if (joycon.InclinationStick(0, JoyconInputManager.StickDirection.Right) && !interval)
             {
-                for (int i = 0; i < 1; i++)
-                {
-                    soundManagar.GetCreatedPfCASource(Vector3.zero, 1, true).Play();
-                }
+                soundManagar.GetCreatedPfCASource(Vector3.zero, 1, true).Play();
                 EventSystem.current.SetSelectedGameObject(selectable.navigation.selectOnRight.gameObject);
                 interval = true;
                 Invoke("SelectMethod", seconds);
             }
             else if (joycon.InclinationStick(0, JoyconInputManager.StickDirection.Left) && !interval)
             {
-                for (int i = 0; i < 1; i++)
-                {
-                    soundManagar.GetCreatedPfCASource(Vector3.zero, 1, true).Play();
-                }
+                soundManagar.GetCreatedPfCASource(Vector3.zero, 1, true).Play();
                 EventSystem.current.SetSelectedGameObject(selectable.navigation.selectOnLeft.gameObject);
                 interval = true;
                 Invoke("SelectMethod", seconds);
@@ -132,10 +118,7 @@ namespace SceneSelect
         {
             if (joycon.m_joyconR.GetButtonDown(Joycon.Button.DPAD_RIGHT) && !interval)
             {
-                for (int i = 0; i < 1; i++)
-                {
-                    soundManagar.GetCreatedPfCASource(Vector3.zero, 0, true).Play();
-                }
+                soundManagar.GetCreatedPfCASource(Vector3.zero, 0, true).Play();
                 // Fires the selected object's Button directly, so the highlighted object must
                 // carry a Button.
                 selectObj.GetComponent<Button>().onClick.Invoke();
@@ -148,10 +131,7 @@ namespace SceneSelect
         {
             if (joycon.m_joyconR.GetButtonDown(Joycon.Button.DPAD_RIGHT) && !interval && !fadeInterval)
             {
-                for (int i = 0; i < 1; i++)
-                {
-                    soundManagar.GetCreatedPfCASource(Vector3.zero, 0, true).Play();
-                }
+                soundManagar.GetCreatedPfCASource(Vector3.zero, 0, true).Play();
                 selectObj.GetComponent<Button>().onClick.Invoke();
                 interval = true;
                 fadeInterval = true;
@@ -162,10 +142,7 @@ namespace SceneSelect
         {
             if (joycon.m_joyconR.GetButtonDown(Joycon.Button.DPAD_DOWN) && !interval)
             {
-                for (int i = 0; i < 1; i++)
-                {
-                    soundManagar.GetCreatedPfCASource(Vector3.zero, 0, true).Play();
-                }
+                soundManagar.GetCreatedPfCASource(Vector3.zero, 0, true).Play();
                 // Same action as confirm; only the key differs.
                 selectObj.GetComponent<Button>().onClick.Invoke();
                 interval = true;
@@ -246,10 +223,7 @@ namespace SceneSelect
                     {
                         sms.ShowEnemyCanvas(false);
 
-                        for (int i = 0; i < 1; i++)
-                        {
-                            soundManagar.GetCreatedPfCASource(Vector3.zero, 0, true).Play();
-                        }
+                        soundManagar.GetCreatedPfCASource(Vector3.zero, 0, true).Play();
                     }
 
                     break;
