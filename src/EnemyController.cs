@@ -51,8 +51,8 @@ public class EnemyController : Character
 
     private GameObject player;
     private float dist;
-    private float numTmp;
-    private float num;
+    private float probabilitySum;
+    private float randomValue;
     private int mCount;
     private float lCount;
     private int soundCount00;
@@ -177,8 +177,8 @@ public class EnemyController : Character
             return;
         }
         
-        num = Random.Range(0, 101);
-        numTmp = 0f;
+        randomValue = Random.Range(0, 101);
+        probabilitySum = 0f;
         for(int i = 0; i < AIPalette.behaviours[currentBehaviourNum].dists.Count; i++)
         {
             //選定したいdistになっているか（進行状態が確定してなければ、確率を出さない）
@@ -188,8 +188,8 @@ public class EnemyController : Character
 
                 for(int j = 0; j < AIPalette.behaviours[currentBehaviourNum].aIPalettes[i].actions.Count; j++)
                 {
-                    numTmp += AIPalette.behaviours[currentBehaviourNum].aIPalettes[i].probabilities[j];
-                    if (num < numTmp)
+                    probabilitySum += AIPalette.behaviours[currentBehaviourNum].aIPalettes[i].probabilities[j];
+                    if (randomValue < probabilitySum)
                     {
                         state = AIPalette.behaviours[currentBehaviourNum].aIPalettes[i].actions[j];
                         isExitCurrentAnim = false;
@@ -201,8 +201,8 @@ public class EnemyController : Character
             {
                 for (int j = 0; j < AIPalette.behaviours[currentBehaviourNum].aIPalettes[AIPalette.behaviours[currentBehaviourNum].aIPalettes.Count - 1].actions.Count; j++)
                 {
-                    numTmp += AIPalette.behaviours[currentBehaviourNum].aIPalettes[AIPalette.behaviours[currentBehaviourNum].aIPalettes.Count - 1].probabilities[j];
-                    if (num < numTmp)
+                    probabilitySum += AIPalette.behaviours[currentBehaviourNum].aIPalettes[AIPalette.behaviours[currentBehaviourNum].aIPalettes.Count - 1].probabilities[j];
+                    if (randomValue < probabilitySum)
                     {
                         state = AIPalette.behaviours[currentBehaviourNum].aIPalettes[AIPalette.behaviours[currentBehaviourNum].aIPalettes.Count - 1].actions[j];
                         isExitCurrentAnim = false;
@@ -819,21 +819,21 @@ public class EnemyController : Character
 
     private void SelectBackJumpPos()
     {
-        var calDirLists = new List<Vector3>();
+        var candidatePositions = new List<Vector3>();
         for(int i = 0; i < 8; i++)
         {
-            var yjDirVec = prePosition;
+            var candidatePos = prePosition;
             var angle = (90 - 45 * i) * Mathf.Deg2Rad;
-            yjDirVec.x += paramDatabase.jumpDist_backJump * Mathf.Cos(angle);
-            yjDirVec.z += paramDatabase.jumpDist_backJump * Mathf.Sin(angle);
+            candidatePos.x += paramDatabase.jumpDist_backJump * Mathf.Cos(angle);
+            candidatePos.z += paramDatabase.jumpDist_backJump * Mathf.Sin(angle);
 
-            if((yjDirVec - centerObj.transform.position).magnitude < 150f)
+            if((candidatePos - centerObj.transform.position).magnitude < 150f)
             {
-                calDirLists.Add(yjDirVec);
+                candidatePositions.Add(candidatePos);
             }
         }
 
-        backJumpPos = calDirLists[Random.Range(0, calDirLists.Count)];
+        backJumpPos = candidatePositions[Random.Range(0, candidatePositions.Count)];
     }
 
     public void AddContinueHitCount()
