@@ -66,11 +66,11 @@ public class AttackCollider_Explosion : Attack
                 other.gameObject.transform.position,
                 Quaternion.identity);
 
-                Vector3 v = other.gameObject.transform.position - enemyController.gameObject.transform.position;
-                v.y = 0;
-                v.Normalize();
+                Vector3 dir = other.gameObject.transform.position - enemyController.gameObject.transform.position;
+                dir.y = 0;
+                dir.Normalize();
 
-                other.gameObject.GetComponent<PlayerController>().DamagedOnEnemyAttack(paramDatabase.damage_bodyPress, v);
+                other.gameObject.GetComponent<PlayerController>().DamagedOnEnemyAttack(paramDatabase.damage_bodyPress, dir);
 
 
                 var source = soundManagar.GetCreatedPfCASource(transform.position,23, true);

@@ -23,8 +23,8 @@ public class BestTimePreview : MonoBehaviour
         // Whole minutes, with the remaining seconds and fraction below; 125.5 displays as
         // "2:05.500".
         minute = (int)bestTime / 60;
-        millisecond = bestTime % 60;
-        timeText = string.Format("{0}:{1:00.000}", minute, millisecond);
+        second = bestTime % 60;
+        timeText = string.Format("{0}:{1:00.000}", minute, second);
         timeCount.text = timeText;
     }
 
@@ -33,7 +33,7 @@ public class BestTimePreview : MonoBehaviour
     [SerializeField]
     private Text timeCount;
     private int minute;
-    private float millisecond;
+    private float second;
 
     private float bestTime{get;set;}
 

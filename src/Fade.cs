@@ -17,9 +17,9 @@ public class Fade : MonoBehaviour
     {
         return;
     }
-    public void StartFadeOut(float fadeTime, UnityEvent dummyEvent)
+    public void StartFadeOut(float fadeTime, UnityEvent onComplete)
     {
-        StartCoroutine(FadeOut(fadeTime, 1,dummyEvent));
+        StartCoroutine(FadeOut(fadeTime, 1,onComplete));
     }
     public void StartFadeIn(float fadeTime)
     {

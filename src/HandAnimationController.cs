@@ -46,12 +46,12 @@ public class HandAnimationController : MonoBehaviour
         {
             if (isChanged == true)
             {
-                GameObject pf = Instantiate(HandAuraPf, HandAura_Pos.transform.position, Quaternion.identity);
-                pf.transform.forward = HandAura_Pos.transform.forward;
-                pf.transform.parent = HandAura_Pos.transform;
+                GameObject handAura = Instantiate(HandAuraPf, HandAura_Pos.transform.position, Quaternion.identity);
+                handAura.transform.forward = HandAura_Pos.transform.forward;
+                handAura.transform.parent = HandAura_Pos.transform;
                 // The aura lives exactly punchTime seconds, the same limit HandController uses to
                 // end a punch.
-                Destroy(pf, handController.punchTime);
+                Destroy(handAura, handController.punchTime);
             }
         }
     }

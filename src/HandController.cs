@@ -474,13 +474,13 @@ public class HandController : JoyconInput
     //吹っ飛んだ時の処理
     private void HitAndAway()
     {
-        Vector3 a = Vector3.zero;
-        Vector3 target = this.handPos.position - position;
-        a += (target - velocity * period) * 2.0f / (period * period);
+        Vector3 acceleration = Vector3.zero;
+        Vector3 toHandPos = this.handPos.position - position;
+        acceleration += (toHandPos - velocity * period) * 2.0f / (period * period);
         period -= Time.deltaTime;
         if (period > 0)
         {
-            velocity += a * Time.deltaTime;
+            velocity += acceleration * Time.deltaTime;
             transform.forward = velocity.normalized;
             position += velocity * Time.deltaTime;
             transform.position = position;

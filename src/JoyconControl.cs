@@ -27,7 +27,7 @@ public class JoyconControl : JoyconInput
     public bool isLeft;
     private float x;
     private float y;
-    private Vector3 debugGyro = Vector3.zero;
+    private Vector3 gyroSum = Vector3.zero;
     //振った回数
     private int count;
     private int rotateCount = 0;
@@ -118,7 +118,7 @@ public class JoyconControl : JoyconInput
     void ResetParam()
     {
         gyro = Vector3.zero;
-        debugGyro = Vector3.zero;
+        gyroSum = Vector3.zero;
 
         x = 0;
         y = 0;
@@ -151,8 +151,8 @@ public class JoyconControl : JoyconInput
 
         //今回は上下左右の動きしか見ないので、Zとyの値だけ見る。
         Vector3 tmpVec = new Vector3(rotate.z, rotate.y, 0);
-        debugGyro.x += tmpVec.x;
-        debugGyro.y += tmpVec.y;
+        gyroSum.x += tmpVec.x;
+        gyroSum.y += tmpVec.y;
 
         switch (count)
         {
@@ -161,28 +161,28 @@ public class JoyconControl : JoyconInput
                 if (rotate.magnitude > distStabilization &&
                     tmpVec.x < 0 && tmpVec.y > 0)
                 {
-                    x = debugGyro.x;
-                    y = debugGyro.y;
+                    x = gyroSum.x;
+                    y = gyroSum.y;
                     count++;
                 }
                 break;
             //横回転正常
             case 1:
                 if (rotate.magnitude > distStabilization &&
-                    debugGyro.x > x && debugGyro.y > y)
+                    gyroSum.x > x && gyroSum.y > y)
                 {
-                    x = debugGyro.x;
-                    y = debugGyro.y;
+                    x = gyroSum.x;
+                    y = gyroSum.y;
                     count++;
                 }
                 break;
             //斜め回転正常
             case 2:
                 if (rotate.magnitude > distStabilization &&
-                    debugGyro.x > x && debugGyro.y < y)
+                    gyroSum.x > x && gyroSum.y < y)
                 {
-                    x = debugGyro.x;
-                    y = debugGyro.y;
+                    x = gyroSum.x;
+                    y = gyroSum.y;
                     count++;
                 }
                 break;
@@ -190,7 +190,7 @@ public class JoyconControl : JoyconInput
             case 3:
                 //円を書いた
                 if (rotate.magnitude > distStabilization &&
-                    debugGyro.x < x && debugGyro.y < y)
+                    gyroSum.x < x && gyroSum.y < y)
                 {
                     count = 0;
                     x = 0;

@@ -120,30 +120,30 @@ public class JoyconInputManager : MonoBehaviour
         // between the 0.7 trigger and the 0.3 release keeps one tilt from firing repeatedly.
         if (isAcceptStickInclination == false)
         {
-            Joycon c_joycon = (currentSide == 0) ? m_joyconL : m_joyconR;
+            Joycon currentJoycon = (currentSide == 0) ? m_joyconL : m_joyconR;
 
             switch (currentStickDir)
             {
                 case (int)StickDirection.Up:
-                    if (c_joycon.GetStick()[1] < notInclinationValue)
+                    if (currentJoycon.GetStick()[1] < notInclinationValue)
                     {
                         isAcceptStickInclination = true;
                     }
                     break;
                 case (int)StickDirection.Down:
-                    if (c_joycon.GetStick()[1] > -notInclinationValue)
+                    if (currentJoycon.GetStick()[1] > -notInclinationValue)
                     {
                         isAcceptStickInclination = true;
                     }
                     break;
                 case (int)StickDirection.Left:
-                    if (c_joycon.GetStick()[0] > -notInclinationValue)
+                    if (currentJoycon.GetStick()[0] > -notInclinationValue)
                     {
                         isAcceptStickInclination = true;
                     }
                     break;
                 case (int)StickDirection.Right:
-                    if (c_joycon.GetStick()[0] < notInclinationValue)
+                    if (currentJoycon.GetStick()[0] < notInclinationValue)
                     {
                         isAcceptStickInclination = true;
                     }
@@ -191,14 +191,14 @@ public class JoyconInputManager : MonoBehaviour
     /// side is an index into accel, so 0 means left and 1 means right. Passing the threshold starts
     /// the cooldown even if the direction test then fails. param must be assigned.
     /// </summary>
-    public bool IsShakedDirection(int side, float f, Vector3 direction, float angle)
+    public bool IsShakedDirection(int side, float threshold, Vector3 direction, float angle)
     {
         if (!isConected)
         {
             return false;
         }
 
-        if (accel[side].magnitude > f)
+        if (accel[side].magnitude > threshold)
         {
             enblAccInput[side] = false;
             param.text = "accel = " + accel[side].ToString();
@@ -219,14 +219,14 @@ public class JoyconInputManager : MonoBehaviour
     /// <summary>
     /// A true result consumes the shake: input stays off until the cooldown ends.
     /// </summary>
-    public bool IsShaked(int side, float f)
+    public bool IsShaked(int side, float threshold)
     {
         if (!isConected)
         {
             return false;
         }
 
-        if (accel[side].magnitude > f)
+        if (accel[side].magnitude > threshold)
         {
             enblAccInput[side] = false;
             return true;
@@ -285,19 +285,19 @@ public class JoyconInputManager : MonoBehaviour
         }
 
         // 0 selects the left controller; any other value selects the right.
-        Joycon _joycon = (side == 0) ? m_joyconL : m_joyconR;
+        Joycon joycon = (side == 0) ? m_joyconL : m_joyconR;
 
         if (type == Type.Down)
         {
-            return _joycon.GetButtonDown(button);
+            return joycon.GetButtonDown(button);
         }
         else if (type == Type.Stay)
         {
-            return _joycon.GetButton(button);
+            return joycon.GetButton(button);
         }
         else if (type == Type.Up)
         {
-            return _joycon.GetButtonUp(button);
+            return joycon.GetButtonUp(button);
         }
 
         return false;

@@ -173,8 +173,8 @@ public class PlayerController_01 : Character
 
     private void LeftStickInput()
     {
-        float[] val = jim.m_joyconL.GetStick();
-        Vector3 stickLvec = new Vector3(val[0], 0, val[1]);
+        float[] stick = jim.m_joyconL.GetStick();
+        Vector3 stickLvec = new Vector3(stick[0], 0, stick[1]);
 
         if (stickLvec.magnitude >= 0.6f)
             state = State.Run;

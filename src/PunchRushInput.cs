@@ -141,8 +141,8 @@ public class PunchRushInput : MonoBehaviour
                Destroy(Instantiate(hitEffPf, randomPos, Quaternion.identity), 1);
                soundManagar.GetCreatedPfCASource(targetRootObj.transform.position, 61, true).Play();
 
-               float a = (side == 0) ? -initialSpeed_Back : initialSpeed_Back;
-               initialV_back = player.transform.right * a + player.transform.up * UnityEngine.Random.Range(10f, 200f);
+               float backSpeed = (side == 0) ? -initialSpeed_Back : initialSpeed_Back;
+               initialV_back = player.transform.right * backSpeed + player.transform.up * UnityEngine.Random.Range(10f, 200f);
 
                state = State.Back;
                sCount = 0f;

@@ -95,9 +95,9 @@ public class RockPillar : MonoBehaviour
         appearCount += Time.deltaTime;
     }
 
-    public void AppearPillar(float w)
+    public void AppearPillar(float delay)
     {
-        waitTime = w;
+        waitTime = delay;
         isAttack = true;
     }
 

@@ -55,7 +55,7 @@ public class SoundManager : MonoBehaviour
         }
     }
 
-    public void CreateAudioSource(Vector3 position,int num,SoundType soundType)
+    public void CreateAudioSource(Vector3 position,int cue_id,SoundType soundType)
     {
         GameObject aSource = Instantiate(audioSourcePrefab,position,Quaternion.identity);
 
@@ -63,16 +63,16 @@ public class SoundManager : MonoBehaviour
 
         audioSourcePf.source.cueSheet = cueSheets[(int)soundType].name ;
 
-        // num indexes the cue list of the chosen sheet; a value outside it throws.
-        audioSourcePf.source.cueName = soundType == SoundType.BGM ? cueBGMInfoList[num].name : cueSFXInfoList[num].name ;
+        // cue_id indexes the cue list of the chosen sheet; a value outside it throws.
+        audioSourcePf.source.cueName = soundType == SoundType.BGM ? cueBGMInfoList[cue_id].name : cueSFXInfoList[cue_id].name ;
 
         // The instance is destroyed after 5 seconds whatever the cue length.
         Destroy(aSource, 5f);
     }
 
-    public void SimplePlay(Vector3 position,int num,SoundType soundType)
+    public void SimplePlay(Vector3 position,int cue_id,SoundType soundType)
     {
-        CreateAudioSource(position,num,soundType);
+        CreateAudioSource(position,cue_id,soundType);
 
         // Relies on CreateAudioSource having just stored the new instance in audioSourcePf.
         audioSourcePf.source.Play();

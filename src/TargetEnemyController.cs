@@ -5,15 +5,15 @@ public class TargetEnemyController : MonoBehaviour
 	public Material Green;
 	public Material Red;
 
-	Renderer color;
+	Renderer rend;
 
 	float count;
 	bool isDamaged;
 
     void Start()
     {
-		color = GetComponent<Renderer>();
-		color.material.color = Green.color;
+		rend = GetComponent<Renderer>();
+		rend.material.color = Green.color;
     }
 
     void Update()
@@ -23,7 +23,7 @@ public class TargetEnemyController : MonoBehaviour
 			count += Time.deltaTime;
 		}
 
-		color.material.color = (isDamaged) ? Red.color : Green.color;
+		rend.material.color = (isDamaged) ? Red.color : Green.color;
 
 		if(count > 1.0f)
 		{
