@@ -112,7 +112,7 @@ namespace Play
             return rock;
         }
 
-        // ---- build index 3: the battle (J3 to J14) ----
+        // ---- build index 3: the battle ----
 
         static void Battle()
         {

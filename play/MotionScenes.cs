@@ -14,7 +14,7 @@ namespace Play
             jm.AddComponent<DontDestroyScript>();
         }
 
-        // ---- the Joy-Con test scene (J16, J17) ----
+        // ---- the Joy-Con test scene ----
 
         static void JoyconScene()
         {
@@ -47,7 +47,7 @@ namespace Play
             return go;
         }
 
-        // ---- the motion test scene (J18) ----
+        // ---- the motion test scene ----
 
         static void Motion()
         {

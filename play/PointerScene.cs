@@ -6,7 +6,7 @@ namespace Play
 {
     public static partial class Scenes
     {
-        // ---- the pointer prototype scene (J19), aimed with the pointers or with the camera (Gyro) ----
+        // ---- the pointer prototype scene, aimed with the pointers or with the camera (Gyro) ----
 
         static void Pointer(GameSetter.ControlMode mode)
         {

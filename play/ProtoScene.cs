@@ -5,7 +5,7 @@ namespace Play
 {
     public static partial class Scenes
     {
-        // ---- the first prototype scene (J20) ----
+        // ---- the first prototype scene ----
 
         static void Proto()
         {

@@ -8,7 +8,7 @@ namespace Play
 {
     public static partial class Scenes
     {
-        // ---- build index 2: the stage select (J2) ----
+        // ---- build index 2: the stage select ----
 
         static void Select()
         {

@@ -14,7 +14,7 @@ namespace Play
             return r;
         }
 
-        // ---- the effects test scene (J21) ----
+        // ---- the effects test scene ----
 
         static void Effects()
         {
@@ -54,7 +54,7 @@ namespace Play
             Btn("ReloadButton", canvas, "Reload").onClick.AddListener(() => sms.FadeAndLoad(Index("effects")));
         }
 
-        // ---- the sound test scene (J22) ----
+        // ---- the sound test scene ----
 
         static void Sound()
         {

@@ -4,7 +4,7 @@ namespace Play
 {
     public static partial class Scenes
     {
-        // ---- build index 4: the tutorial (J15) ----
+        // ---- build index 4: the tutorial ----
 
         static void Tutorial()
         {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The battle scene, jobs J3 to J14.</summary>
+/// <summary>The battle scene.</summary>
 public class BattleTests
 {
     static T Get<T>(string name) => Game.Find(name).GetComponent<T>();

@@ -3,7 +3,7 @@ using Play;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The earlier test scenes, jobs J16 to J22.</summary>
+/// <summary>The earlier test scenes.</summary>
 public class TestSceneTests
 {
     static float Value(string name, string property) => Game.Find(name).GetComponent<Renderer>().material.GetFloat(property);
